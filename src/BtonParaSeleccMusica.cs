@@ -43,7 +43,7 @@ public class BtonParaSeleccMusica : MonoBehaviour
     {
         IDSeleccionado = 0;
         PathSng = "";
-        if (Manager.man.IdiomaActual == GameManager.Idioma.ESP)
+        if (Manager.man.IdiomaActual == Idioma.Español)
         {
             NombreSng.text = "[seleccionar]";
         }
@@ -54,7 +54,7 @@ public class BtonParaSeleccMusica : MonoBehaviour
 
     public void DarParaSeleccionDeMusica()
     {
-        if (Manager.man.IdiomaActual == GameManager.Idioma.ESP)
+        if (Manager.man.IdiomaActual == Idioma.Español)
         {
             NombreSng.text = "<color=#99CBFF>Escogiendo...</color>";
         }
@@ -94,7 +94,7 @@ public class BtonParaSeleccMusica : MonoBehaviour
             {
                 if (btnsInList.PathSng == "")
                 {
-                    if (Manager.man.IdiomaActual == GameManager.Idioma.ESP)
+                    if (Manager.man.IdiomaActual == Idioma.Español)
                     {
                         btnsInList.NombreSng.text = "[seleccionar]";
                     }
@@ -103,7 +103,7 @@ public class BtonParaSeleccMusica : MonoBehaviour
                    
                 }
             }
-            if (Manager.man.IdiomaActual == GameManager.Idioma.ESP)
+            if (Manager.man.IdiomaActual == Idioma.Español)
             {
                 NombreSng.text = "<color=#FF4E4E>[Ninguno]</color>";
             }
@@ -122,7 +122,7 @@ public class BtonParaSeleccMusica : MonoBehaviour
         if (Manager.Files.Count == 0)
         {
             MusicSystemDebugger dg = FindObjectOfType<MusicSystemDebugger>();
-            if (Manager.man.IdiomaActual == GameManager.Idioma.ESP)
+            if (Manager.man.IdiomaActual == Idioma.Español)
             {
                 dg.DarMensajeDebugger("[No se encontraron archivos]", Estado.Error);
             }
@@ -144,7 +144,7 @@ public class BtonParaSeleccMusica : MonoBehaviour
             Debug.Log("REMOVIDO");
             NombreSng.text = "<color=#FF4E4E>[????]</color>";
             MusicSystemDebugger dg = FindObjectOfType<MusicSystemDebugger>();
-            if (Manager.man.IdiomaActual == GameManager.Idioma.ESP)
+            if (Manager.man.IdiomaActual == Idioma.Español)
             {
                 dg.DarMensajeDebugger("[Audio removido de forma externa]", Estado.Error);
             }

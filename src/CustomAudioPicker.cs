@@ -85,7 +85,7 @@ public class CustomAudioPicker : MonoBehaviour
             MusicSystemDebugger dg = FindObjectOfType<MusicSystemDebugger>();
             if (dg != null)
             {
-                if(man.IdiomaActual == GameManager.Idioma.ESP)
+                if(man.IdiomaActual == Idioma.Español)
                 {
                     dg.DarMensajeDebugger("[lista recargada]", Estado.Info);
                 }
@@ -165,7 +165,7 @@ public class CustomAudioPicker : MonoBehaviour
         if(ActualSnd == null)
         {
             MusicSystemDebugger dg = FindObjectOfType<MusicSystemDebugger>();
-            if(man.IdiomaActual == GameManager.Idioma.ESP)
+            if(man.IdiomaActual == Idioma.Español)
             {
                 dg.DarMensajeDebugger("[Archivo no encontrado]", Estado.Error);
             }
@@ -190,7 +190,7 @@ public class CustomAudioPicker : MonoBehaviour
             }
             else
             {
-                if(man.IdiomaActual == GameManager.Idioma.ESP)
+                if(man.IdiomaActual == Idioma.Español)
                 {
                     CancionEnSeleccion.NombreSng.text = "[seleccionar]";
                 }
@@ -212,7 +212,7 @@ public class CustomAudioPicker : MonoBehaviour
         {
             MusicSystemDebugger dg = FindObjectOfType<MusicSystemDebugger>();
             CancionEnSeleccion.NombreSng.text = "[-----]";
-            if(man.IdiomaActual == GameManager.Idioma.ESP)
+            if(man.IdiomaActual == Idioma.Español)
             {
                 dg.DarMensajeDebugger("[la lista esta vacia]", Estado.Error);
             }
@@ -227,7 +227,7 @@ public class CustomAudioPicker : MonoBehaviour
 
         if (CancionEnSeleccion.PathSng == "")
         {
-            if(man.IdiomaActual == GameManager.Idioma.ESP)
+            if(man.IdiomaActual == Idioma.Español)
             {
                 CancionEnSeleccion.NombreSng.text = "[seleccionar]";
             }
@@ -271,7 +271,7 @@ public class CustomAudioPicker : MonoBehaviour
         Debug.Log("<color=green>Guardado Audios</color>");
 
         MusicSystemDebugger dg = FindObjectOfType<MusicSystemDebugger>();
-        if (man.IdiomaActual == GameManager.Idioma.ESP)
+        if (man.IdiomaActual == Idioma.Español)
         {
             dg.DarMensajeDebugger("[lista guardada exitosamente]", Estado.Salvar);
         }
@@ -310,7 +310,7 @@ public class CustomAudioPicker : MonoBehaviour
         }
 
         MusicSystemDebugger dg = FindObjectOfType<MusicSystemDebugger>();
-        if (man.IdiomaActual == GameManager.Idioma.ESP)
+        if (man.IdiomaActual == Idioma.Español)
         {
             dg.DarMensajeDebugger("[lista cargada exitosamente]", Estado.Info);
         }

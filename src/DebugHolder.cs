@@ -2,6 +2,10 @@ using UnityEngine;
 using TMPro;
 
 /// <summary>
+/// Kind of status message, which picks its icon.
+/// </summary>
+public enum Estado { Info, Error, Salvar }
+/// <summary>
 /// A status message that fades out and destroys itself 4.5 seconds after it appears.
 /// </summary>
 public class DebugHolder : MonoBehaviour

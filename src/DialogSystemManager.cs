@@ -118,7 +118,7 @@ public class DialogSystemManager : MonoBehaviour
         else if (Input.GetKeyDown(Key) && !EnRespuesta && Actual < Dialogo_Actual.Dialogos.Length && !Pasando && DialogoCaja.localScale.y > 0.8f && MostartDialogoBox)
         {
             StopAllCoroutines();
-            if (man.IdiomaActual == GameManager.Idioma.Ep)
+            if (man.IdiomaActual == Idioma.Español)
             {
                 RenderTexto.text = Dialogo_Actual.Dialogos[Actual].Mess;
             }
@@ -205,7 +205,7 @@ public class DialogSystemManager : MonoBehaviour
             Show = true;
         }
         RenderTexto.text = "";
-        if (man.IdiomaActual == GameManager.Idioma.Ep)
+        if (man.IdiomaActual == Idioma.Español)
         {
             MensajePorEscribir = Dialogo_Actual.Dialogos[Actual].Mess;
         }
@@ -243,7 +243,7 @@ public class DialogSystemManager : MonoBehaviour
             yield break;
         }
 
-        if (man.IdiomaActual == GameManager.Idioma.Ep)
+        if (man.IdiomaActual == Idioma.Español)
         {
             MensajePorEscribir = Dialogo_Actual.Dialogos[Actual].Mess;
         }
@@ -373,7 +373,7 @@ public class DialogSystemManager : MonoBehaviour
             Botones[i] = Instantiate(EleccionBoton, TransEleccionPosicion.position, Quaternion.identity, TransEleccionPosicion);
 
             ControlDeEleccion elec = Botones[i].GetComponent<ControlDeEleccion>();
-            if (man.IdiomaActual == GameManager.Idioma.Ep)
+            if (man.IdiomaActual == Idioma.Español)
             {
                 elec.Label.text = Dialogo_Actual.Respuestas_Disponibles[i].Mess;       
             }

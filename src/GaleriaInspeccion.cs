@@ -37,7 +37,7 @@ public class GaleriaInspeccion : MonoBehaviour
     void Update()
     {
         // The labels are rewritten every frame, so a language change shows up at once.
-        if (m.IdiomaActual == GameManager.Idioma.Español)
+        if (m.IdiomaActual == Idioma.Español)
         {
             ReproducirZ.text = "[Z] reproducir";
             SalirZ.text = "[X] salir";

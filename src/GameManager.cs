@@ -7,6 +7,10 @@ using UnityStandardAssets.ImageEffects;
 using TMPro;
 
 /// <summary>
+/// Gore levels; the dropdown index is saved as an int, so Normal is 0 and BRUTAL 1.
+/// </summary>
+public enum Gore { Normal, BRUTAL }
+/// <summary>
 /// Session controller for one scene: score, play statistics, level phases, music crossfade, pause,
 /// slow motion, hold-Z restart and saving or loading of options and phase progress.
 /// </summary>
@@ -722,9 +726,13 @@ public class GameManager : MonoBehaviour
     {
         Debug.Log("<color=blue>Cargado</color>");
         SavePlayerOptions data = SaveSystem.CargarOpciones();
-        IdiomaActual = data.IdiomaActl;
+        // With no save file (a first run) the language stays unchosen.
+        if (data != null)
+        {
+            IdiomaActual = data.IdiomaActl;
 
-        YaEscogiIdioma = data.YaRecogioIdioma;
+            YaEscogiIdioma = data.YaRecogioIdioma;
+        }
 
         Traductor tradd = FindObjectOfType<Traductor>();
         if (tradd)
@@ -738,7 +746,6 @@ public class GameManager : MonoBehaviour
         }
 
 
-        // The language fields above are read before this null check.
         if (data != null)
         {
             EnemigosDerrotados = data.EnemigosDerrotados;
@@ -851,11 +858,11 @@ public class GameManager : MonoBehaviour
     public void Dar_Hardore(bool val)
     {
         ControlDelJuego.Hardcore = val;
-        ModoHardcore = true;
+        ModoHardcore = val;
         ControlDelJuego.Hardcore = val;
         foreach (GameObject go in ObjetosHardcore)
         {
-            go.SetActive(true);
+            go.SetActive(val);
         }
     }
 

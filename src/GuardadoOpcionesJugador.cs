@@ -5,8 +5,8 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
 /// <summary>
-/// Wave-mode records. The fields start at zero in the constructor, so each "best" simply takes the
-/// current run's values unless they are negative.
+/// Wave-mode records. Each "best" starts from the records already saved and takes the current run's
+/// value only where the run beats it.
 /// </summary>
 [System.Serializable]
 public class GuardadoOleada
@@ -18,6 +18,9 @@ public class GuardadoOleada
     public GuardadoOleada (WaveModeGameManager manager)
     {
         EnemigosDerrotadosTotal = manager.EnemigosDerrotadosTotales;
+        mejorOleada = manager.MejorOleadaGrda;
+        mejorTiempo = manager.TiempoDuradoFinalGrd;
+        mejorPuntaje = manager.mejorpuntajeFinalGrd;
         if(manager.OleadaActual >= mejorOleada)
         {
             mejorOleada = manager.OleadaActual;
@@ -104,19 +107,16 @@ public class SavePlayerOptions
                 ObjetosLanzados = manager.ObjetosLanzados;
                 PuroMolesto = manager.PuroMolesto;
             Debug.Log("sobrescrito");
-                if (EstaEnNiveles)
+                // Only progress saves in scenes above 1 count as progress; otherwise the last saved
+                // stage and scene are kept.
+                if (EstaEnNiveles && manager.EscenaActual > 1)
                 {
-                    // Only scenes above 1 count as progress; otherwise the last saved stage and
-                    // scene are kept.
-                    if (manager.EscenaActual > 1)
-                    {
-                        UltimaFase = manager.Actual;
-                        UltimaEscena = manager.EscenaActual;
-                    }else
-                    {
-                        UltimaFase = player.UltimaFase;
-                        UltimaEscena = player.UltimaEscena;
-                    }
+                    UltimaFase = manager.Actual;
+                    UltimaEscena = manager.EscenaActual;
+                }else
+                {
+                    UltimaFase = player.UltimaFase;
+                    UltimaEscena = player.UltimaEscena;
                 }
                    
                 // A new game clears stage, score and Hardcore, overriding whatever was copied

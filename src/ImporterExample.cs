@@ -1,5 +1,4 @@
 using UnityEngine;
-using SFB;
 using System;
 using System.Collections.Generic;
 using UnityEngine.Networking;

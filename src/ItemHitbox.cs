@@ -131,7 +131,7 @@ public class ItemHitbox : MonoBehaviour
                     }
                     // On high gore, 1 in 5 throws kill outright; otherwise a pinnable item sticks
                     // on a second roll of 3 or 4, which is 2 in 5.
-                    if (FindObjectOfType<GameManager>().TipoDeGore == GameManager.GoreType.alto)
+                    if (FindObjectOfType<GameManager>().TipoDeGore == Gore.BRUTAL)
                     {
 
                         if (Random.Range(0, 5) >= 4)

@@ -1,4 +1,3 @@
-using CameraSys;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

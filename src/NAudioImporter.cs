@@ -1,5 +1,4 @@
 using UnityEngine;
-using SFB;
 using System;
 using NAudio.MediaFoundation;
 using NAudio.Wave;

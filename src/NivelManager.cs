@@ -86,6 +86,7 @@ public class NivelStartup : MonoBehaviour
             // IDs are random in 0 to 9998 and can repeat.
             int num = Random.Range(0, 9999);
             EnemigosDerrotar[i].ID = num;
+            EnemigosDerrotar[i].ai.ID = num;
         }
         m.Vignette = crom;
     }

@@ -1000,7 +1000,7 @@ public class SistemaCombo : MonoBehaviour
         LerpItemPanel.PonerYEnCero = false;
         LerpItemPanel.transform.localRotation = Quaternion.Euler(0f, 0f, 10f);
         ColocarsePanel.SetActive(it.PuedeColocarse);
-        if (man.IdiomaActual == GameManager.Language.Español)
+        if (man.IdiomaActual == Idioma.Español)
         {
             NombreObjeto.text = ObjetoItem.Nombre;
         }

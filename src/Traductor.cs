@@ -2,6 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 /// <summary>
+/// Languages the game can show.
+/// </summary>
+public enum Idioma { Español, Ingles }
+/// <summary>
 /// One translatable text with its Spanish and English strings.
 /// </summary>
 [System.Serializable]
@@ -34,7 +38,7 @@ public class Traductor : MonoBehaviour
 
     private void Awake()
     {
-        IdiomaActual = FindObjectOfType<GameManager>();
+        m = IdiomaActual = FindObjectOfType<GameManager>();
         // Runs in Awake so texts are translated before other scripts' Start.
         ReTraducir();
     }

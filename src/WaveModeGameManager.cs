@@ -314,10 +314,10 @@ public class WaveModeGameManager : MonoBehaviour
     float TiempoDuradoFinal;
     public TextMeshProUGUI TiempoDuradoMejor;
     System.TimeSpan TempGrdMejor;
-    float TiempoDuradoFinalGrd;
+    public float TiempoDuradoFinalGrd;
     public TextMeshProUGUI PuntajeTerminado;
     float puntajefinalFl;
-    float mejorpuntajeFinalGrd;
+    public float mejorpuntajeFinalGrd;
     public TextMeshProUGUI MejorPuntajeFinalTxt;
     float enemigosVencidosInt;
     public void Cargar_OleadaInfo()

@@ -1,0 +1,55 @@
+// Stand-in for Unity's uGUI widgets (UnityEngine.UI) and UnityEvent (UnityEngine.Events): plain state holders, no drawing.
+using System;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        UnityAction calls;
+        public void AddListener(UnityAction call) => calls += call;
+        public void Invoke() => calls?.Invoke();
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour { public Color color = Color.white; }
+
+    public class Image : Graphic
+    {
+        float fill = 1;
+        public Sprite sprite;
+        public float fillAmount { get => fill; set => fill = Math.Clamp(value, 0f, 1f); }
+    }
+
+    public class Text : Graphic { public string text; }
+
+    public class Outline : MonoBehaviour { public Color effectColor; }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+        public Animator animator => GetComponent<Animator>();
+        public void Select() { }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : Events.UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable { public bool isOn; }
+
+    public class Slider : Selectable
+    {
+        float min, max = 1, val;
+        // Unity's RectTransform of the fill graphic; here the fill object's Transform.
+        public Transform fillRect;
+        public float minValue { get => min; set { min = value; this.value = val; } }
+        public float maxValue { get => max; set { max = value; this.value = val; } }
+        public float value { get => val; set => val = value < min ? min : value > max ? max : value; }
+    }
+}
