@@ -147,6 +147,8 @@ namespace UnityEngine
             try { if (!c.e.MoveNext()) { c.done = true; return; } }
             catch (Exception e) { c.done = true; Log(e); return; }
             c.wait = c.e.Current; c.frame = frame;
+            // An operation already done resumes its coroutine at once, as its completion would.
+            if (c.wait is AsyncOperation { isDone: true }) { Step(c); return; }
             c.at = c.wait is WaitForSeconds w ? t + w.s : c.wait is WaitForSecondsRealtime r ? rt + r.s : 0;
         }
         static bool Ready(Coroutine c) => c.frame < frame && (c.wait is WaitForSeconds ? t >= c.at - 1e-5

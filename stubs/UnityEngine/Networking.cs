@@ -68,6 +68,8 @@ namespace UnityEngine.Networking
 
     public static class DownloadHandlerAudioClip
     {
-        public static AudioClip GetContent(UnityWebRequest www) => www.clip;
+        // A failed request has no content to give.
+        public static AudioClip GetContent(UnityWebRequest www) =>
+            www.isNetworkError ? throw new InvalidOperationException("GetContent: the request failed") : www.clip;
     }
 }
