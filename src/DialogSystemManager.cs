@@ -252,13 +252,13 @@ public class DialogSystemManager : MonoBehaviour
             MensajePorEscribir = Dialogo_Actual.Dialogos[Actual].MessEnglishSent;
         }
 
-        // The loop counts visible characters, so rich-text tags appear whole rather than typed.
-        // as2[i], however, indexes the raw string.
+        // The loop counts visible characters, so rich-text tags appear whole rather than typed,
+        // and as2 holds the visible characters only.
         for (int i = 0; i < MensajePorEscribir.RichTextLength(); i++)
         {
 
             string t = MensajePorEscribir;
-            char[] as2 = t.ToCharArray();
+            char[] as2 = System.Text.RegularExpressions.Regex.Replace(t, "<[^>]*>", "").ToCharArray();
             if (RenderTexto.text != MensajePorEscribir)
             {
                 RenderTexto.text = t.RichTextSubString(i + 1);
