@@ -38,10 +38,8 @@ public class DialogoTests
         ui.SetActive(false);
         ui.AddComponent<AudioSource>();
         dm = ui.AddComponent<DialogSystemManager>();
-        dm.anim = ui.AddComponent<Animator>();
         dm.DialogoCaja = Ayuda.Obj("Caja", ui.transform).transform;
         dm.RenderTexto = Hijo<TextMeshProUGUI>(ui, "Texto");
-        dm.TextoNmbre = Hijo<TextMeshProUGUI>(ui, "Nombre");
         dm.NombrePanl = Hijo<CanvasGroup>(ui, "PanelNombre");
         dm.ImagenPerson = Hijo<Image>(ui, "Retrato");
         dm.PivotImagen = dm.ImagenPerson.transform;
