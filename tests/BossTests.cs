@@ -32,14 +32,15 @@ public class BossTests : IDisposable
         var c = R("Camara"); camara = c.AddComponent<Camera>(); cam = c.AddComponent<CameraFollow>();
         cam.LeftLimit = cam.BottomLimit = -99; cam.Rightlimit = cam.TopLimit = 99; cam.timeOffset = 5;
 
-        jug = R("Jugador"); jug.transform.position = new Vector3(-20, 0, 0);
+        jug = R("Jugador");
         jug.AddComponent<SaludJugador>().enabled = false;
         var mov = jug.AddComponent<JugadorMov>(); mov.enabled = false; mov.anim = jug.AddComponent<Animator>();
         mov.combo = jug.AddComponent<SistemaCombo>(); mov.combo.enabled = false;
         var h = Ayuda.Obj("HitBox", jug.transform); h.AddComponent<BoxCollider2D>().isTrigger = true;
         golpe = h.AddComponent<HitBox>(); golpe.Parent = jug.transform; golpe.Objetivo = "Jefe"; golpe.EfectoGolpe = Ayuda.Obj("Golpe");
+        jug.transform.position = new Vector3(-20, 0, 0);
 
-        jefe = R("Jefe"); jefe.transform.position = new Vector3(20, 0, 0);
+        jefe = R("Jefe");
         anim = jefe.AddComponent<Animator>();
         ai = jefe.AddComponent<JefeAI>(); ai.anim = anim; ai.VidaActual = 100; ai.final = camara;
         ai.BarraJefeOBJ = barra = Ayuda.Obj("BarraJefe"); barra.SetActive(false);
@@ -55,6 +56,7 @@ public class BossTests : IDisposable
         hb.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
         hb.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
         hb.AddComponent<BossHurtBoxHandler>().BloodNormal = Ayuda.Obj("Sangre");
+        jefe.transform.position = new Vector3(20, 0, 0);
 
         var m = R("Enemigo"); m.transform.position = new Vector3(50, 0, 0);
         malo = m.AddComponent<EnemyAI>(); malo.Player = jug.transform; malo.HitPanelSkill = Ayuda.Obj("Panel");
