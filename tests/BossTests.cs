@@ -130,4 +130,142 @@ public class BossTests : IDisposable
         Assert.InRange(ai.mus.volume, 0.3f, 0.4f);
         Assert.Equal("GameOver_Squiddog", anim.currentState);
     }
+
+    [Fact]
+    public void AtaquesDelJefe()
+    {
+        Escena();
+        Host.Frames(235);
+        Assert.Empty(anim.played);
+        Host.Frames(10);
+        Assert.Equal(new[] { "Golpe" }, anim.played);
+        Host.Frames(120);
+        Assert.Single(anim.played);
+        atq.ESCOGER_OTRO_ATAQUE(2);
+        Host.Frames(115);
+        Assert.Single(anim.played);
+        Host.Frames(10);
+        Assert.Equal(2, anim.played.Count);
+
+        atq.ACTIVAR_ATAQUE_EXTRA();
+        Assert.True(extra.activeSelf);
+        atq.DES_ACTIVAR_ATAQUE_EXTRA();
+        Assert.False(extra.activeSelf);
+        atq.SHAKE_CAMARA();
+        Assert.Equal(2, CameraShaker.Instance.LastShake.Magnitude);
+        atq.Crack_FLoor_Instancia();
+        Assert.NotNull(GameObject.Find("Grieta(Clone)"));
+
+        ai.Dar_Daño(60);
+        atq.ESCOGER_OTRO_ATAQUE(2.9f);
+        Assert.Equal(1.5f, anim.speed);
+        Host.Frames(115);
+        Assert.Equal("DAMAGED_Intro", anim.currentState);
+        Host.Frames(10);
+        Assert.Equal("Golpe", anim.currentState);
+    }
+
+    [Fact]
+    public void AtaqueQueSigueAlJugador()
+    {
+        Escena();
+        Host.Frame();
+        var a = R("Ataque"); var hn = a.AddComponent<AtaqueHandler>(); hn.anim = a.AddComponent<Animator>(); hn.AI = ai;
+        hn.ConfigAtaq = AtaqueHandler.Tipo.SEGUIR_ESPERAR_ATAQUE; hn.TiempoEsper = 1; hn.MaximosAtaquesOriginales = 2; hn.UsarLimiteAtaques = true;
+        hn.Idle = "Idle"; hn.AtaqueNombre = "Pisa"; hn.TerminarIdle = "Fin"; hn.AlTerminarAtaques = "Vuelve";
+        hn.Efecto = Ayuda.Obj("Polvo"); hn.EfecPosInstnc = a.transform;
+        var s = R("Sombra"); var px = s.AddComponent<PosicionerX>(); px.hnd = hn; px.SeguirEnTiempoReal = true; px.offsetPOS = new Vector3(0, -1, 0);
+        px.Mano = px.Pos = Ayuda.Obj("Mano").transform; px.Mano.position = new Vector3(0, 5, 0); px.offset = Vector3.right;
+        px.Efecto = Ayuda.Obj("Chispa"); px.AnimBool = "Brazo";
+        a.SetActive(true); s.SetActive(true);
+        Assert.Equal("Idle", hn.anim.currentState);
+        Host.Frames(10);
+        Assert.InRange(a.transform.position.x, -19, -10);
+        Host.Frames(60);
+        Assert.InRange(a.transform.position.x, -20, -19.9f);
+        Assert.Equal("Pisa", hn.anim.currentState);
+        Assert.Equal(new Vector3(-20, -1, 0), s.transform.position);
+
+        hn.DAR_TIEMPO(1);
+        Assert.Equal("Idle", hn.anim.currentState);
+        Assert.Equal(1, hn.MaximosAtaques);
+        Host.Frames(70);
+        Assert.Equal("Pisa", hn.anim.currentState);
+        jug.transform.position = new Vector3(-10, 0, 0);
+        px.Posicionar();
+        Assert.Equal(new Vector3(-9, 5, 0), px.Mano.position);
+        Host.Frame();
+        Assert.Equal("Fin", hn.anim.currentState);
+        Assert.Equal("Vuelve", anim.currentState);
+        px.RE_SUBIR();
+        Assert.Equal(-1, hn.MaximosAtaques);
+
+        px.ACTIVAR_BOOL_ANIMACION_BOSS(1);
+        Assert.True(anim.GetBool("Brazo"));
+        px.ACTIVAR_BOOL_ANIMACION_BOSS(0);
+        Assert.False(anim.GetBool("Brazo"));
+        hn.GENERAR_EFECTO(); px.INSTANCIAR_EFECTO(); hn.SHAKE_CAMERA();
+        Assert.NotNull(GameObject.Find("Polvo(Clone)"));
+        Assert.NotNull(GameObject.Find("Chispa(Clone)"));
+        Assert.Equal(10, CameraShaker.Instance.LastShake.Roughness);
+        Host.Frames(245);
+        Assert.Null(GameObject.Find("Polvo(Clone)"));
+    }
+
+    [Fact]
+    public void RondasDeTrampas()
+    {
+        Escena();
+        atq.TiempoDeEspera = 99;
+        var t = R("Trampas"); var al = t.AddComponent<AleatorizarAtaqueConjunto>();
+        GameObject a = Ayuda.Obj("A", t.transform), b = Ayuda.Obj("B", t.transform);
+        al.tramps = new[] { new Trampas { Trampa = a, MaxTiempo = 1 }, new Trampas { Trampa = b, MaxTiempo = 1 } };
+        t.SetActive(true);
+        Host.Frame();
+        int n = al.MaximosIntents + 1, f = 1;
+        Assert.InRange(n, 2, 3);
+        for (; al; f++) { Assert.True(a.activeSelf ^ b.activeSelf); Host.Frame(); }
+        Assert.InRange(f, 62 * n - 1, 62 * n + 2);
+        Assert.Equal(3.5f, atq.TiempoDeEspera);
+    }
+
+    [Fact]
+    public void TrampaDeSuelo()
+    {
+        Ayuda.Nuevo();
+        Animator T(bool una)
+        {
+            var g = R("Suelo"); var s = g.AddComponent<TrampaSuelo>(); s.TiempoEsperaParaSaltar = 1; s.NombreAnim = "Salta"; s.SiUnaVez = una;
+            g.SetActive(true); return g.AddComponent<Animator>();
+        }
+        Animator a = T(false), b = T(true);
+        Host.Frames(55);
+        Assert.Empty(a.played);
+        Host.Frames(10);
+        Assert.Equal(new[] { "Salta" }, b.played);
+        a.GetComponent<TrampaSuelo>().RECONTAR(); b.GetComponent<TrampaSuelo>().RECONTAR();
+        Host.Frames(65);
+        Assert.Equal(2, a.played.Count);
+        Assert.Single(b.played);
+    }
+
+    [Fact]
+    public void LineaDelBrazo()
+    {
+        Ayuda.Nuevo();
+        Ayuda.Obj("Hombro");
+        var g = R("Brazo"); var l = g.AddComponent<LineRenderBrazo>(); l._Render = g.AddComponent<LineRenderer>(); l.NombrePuntoInicio = "Hombro";
+        Transform P(float x) { var t = Ayuda.Obj("P", g.transform).transform; t.localPosition = new Vector3(x, 1, 0); return t; }
+        l.Inicio = P(0); l.Mitad = P(0); l.GamTMit = P(1); l.Mano = P(3);
+        l.offsetMit = new Vector3(-1, 0, 0); l.offsetMitNEG = Vector3.right; l.offset = Vector3.up;
+        g.SetActive(true);
+        Host.Frames(2);
+        Assert.Equal(new Vector3(0, 1, 0), l._Render.GetPosition(0));
+        Assert.Equal(new Vector3(2, 1, 0), l._Render.GetPosition(1));
+        Assert.Equal(new Vector3(3, 2, 0), l._Render.GetPosition(2));
+        l.GamTMit.localPosition = new Vector3(-1, 0, 0); l.Mano.localPosition = new Vector3(5, 1, 0);
+        Host.Frames(2);
+        Assert.Equal(new Vector3(6, 1, 0), l._Render.GetPosition(1));
+        Assert.Equal(new Vector3(5, 2, 0), l._Render.GetPosition(2));
+    }
 }
