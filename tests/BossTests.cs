@@ -268,4 +268,46 @@ public class BossTests : IDisposable
         Assert.Equal(new Vector3(6, 1, 0), l._Render.GetPosition(1));
         Assert.Equal(new Vector3(5, 2, 0), l._Render.GetPosition(2));
     }
+
+    [Fact]
+    public void Cinematica()
+    {
+        Escena();
+        cam.player = jefe;
+        Host.Frames(60);
+        ai.Musica_Activacion(0);
+        Assert.False(ai.Musica.activeSelf);
+        ai.Intrcambiar_PLR();
+        Assert.False(jug.activeSelf);
+        Assert.True(cin.gameObject.activeSelf);
+        Assert.Equal(new Vector3(-20, 0, 0), cin.transform.position);
+        Host.Frames(20);
+        Assert.Equal("a4", cin.anim.currentState);
+        Assert.InRange(cin.transform.position.x, -18.5f, -18.2f);
+        Host.Frames(20);
+        Assert.Equal(-17, cin.transform.position.x);
+        Assert.Equal("a0", cin.anim.currentState);
+        ai.Llamar_PLR_Cinematic(1);
+        Assert.Equal("a1", cin.anim.currentState);
+        ai.Llamar_PLR_Cinematic(5);
+        Host.Frames(40);
+        Assert.Equal(-14, cin.transform.position.x);
+        Assert.Equal("a3", cin.anim.currentState);
+        Assert.False(cin.Move);
+
+        ai.Llamar_PLR_Cinematic(6);
+        Assert.False(cin.gameObject.activeSelf);
+        Assert.True(jug.activeSelf);
+        Assert.Equal(new Vector3(-14, 0, 0), jug.transform.position);
+        Assert.Equal("Idle", jug.GetComponent<Animator>().currentState);
+        ai.RecolocarJugador_Focus();
+        Assert.Same(jug, cam.player);
+        Host.Frames(120);
+        Assert.InRange(cam.transform.position.x, -14.1f, -13.9f);
+        Assert.InRange(camara.orthographicSize, 9.9f, 10);
+
+        ai.Musica_Activacion(1); ai.BarLOseFunction(); ai.Cambiar_Cristal();
+        Assert.True(ai.Musica.activeSelf && ai.BarLOSE.activeSelf && ai.CristalEfecto.activeSelf);
+        Assert.False(frente.gameObject.activeSelf || ai.CristalPasar.activeSelf);
+    }
 }
