@@ -78,14 +78,15 @@ public class MenuTests
         E("DownArrow 1");
         Assert.True(b[1].animator.GetBool("Disabled"));
         Assert.True(b[0].animator.GetBool("Normal"));
-        E("Space 1", "1");
-        Assert.Equal(0, Escena);
-        Assert.False(Host.QuitRequested);
         E("S 1");
         Assert.True(b[2].animator.GetBool("Highlighted"));
         E("DownArrow 1");
         Assert.Equal(0, GameObject.Find("BotonesMenu").GetComponent<MenuSelectionButtons>().Curr);
+        b[2].interactable = false;
         E("W 1", "Space 1");
+        Assert.False(Host.QuitRequested);
+        b[2].interactable = true;
+        E("Space 1");
         Assert.True(Host.QuitRequested);
 
         var sistema = Object.FindObjectOfType<MenuSistema>();
