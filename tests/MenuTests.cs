@@ -99,9 +99,17 @@ public class MenuTests
     }
 
     [Fact]
-    public void ConUnGuardadoDeProgresoContinuarCargaEsaEscenaYElPuntaje()
+    public void ContinuarSinGuardadoQuedaComoEstaYConProgresoCargaEsaEscena()
     {
         var m = Menu();
+        var trad = Object.FindObjectOfType<Traductor>();
+        trad.TraductorPanelInicio.SetActive(false);
+        trad.EmpezarIntroduccion.SetActive(true);
+        foreach (Transform t in Object.FindObjectOfType<MenuMessagesManager>().MainMenu.transform)
+            if (t.name == "Continuar") t.GetComponent<Button>().interactable = true;
+        E("130");
+        Assert.True(Object.FindObjectOfType<MenuSistema>().Continuar.interactable);
+
         m.YaEscogiIdioma = true;
         m.EscenaActual = 3;
         m.Actual = 2;
