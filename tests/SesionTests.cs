@@ -64,7 +64,6 @@ public class SesionTests
         E("130");
         Assert.True(Object.FindObjectOfType<MenuSistema>().Continuar.interactable);
         Assert.Equal((2, 3), (SaveSystem.CargarOpciones().UltimaFase, SaveSystem.CargarOpciones().UltimaEscena));
-        Screen.SetResolution(1920, 1080, true);
     }
 
     [Fact]

@@ -63,6 +63,7 @@ namespace UnityEngine
             objs.Clear(); mbs.Clear(); cos.Clear(); invokes.Clear(); dead.Clear();
             t = rt = fixedT = 0; frame = 0; load = -1; Host.scene = scene; QuitRequested = false;
             Time.timeScale = 1; Time.deltaTime = Time.unscaledDeltaTime = 0; Input.Clear();
+            Screen.SetResolution(1920, 1080, true);
         }
 
         static void Pass(string n)
