@@ -1,0 +1,194 @@
+using EZCameraShake;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using System.Linq;
+
+// Camera, environment zones, gallery, effects, parallax and UI helpers (issue 9).
+public class EntornoTests
+{
+    // An inactive object at (x, y), to be filled as the inspector would and then activated.
+    static GameObject O(string n = "o", float x = 0, float y = 0)
+    {
+        var g = Ayuda.Obj(n); g.SetActive(false); g.transform.position = new Vector3(x, y); return g;
+    }
+    static T Off<T>(GameObject g) where T : Behaviour { var c = g.AddComponent<T>(); c.enabled = false; return c; }
+    static void On(params GameObject[] gs) { foreach (var g in gs) g.SetActive(true); }
+    static BoxCollider2D Box(GameObject g, float w, bool trig = false)
+    {
+        var c = g.AddComponent<BoxCollider2D>(); c.size = new Vector2(w, w); c.isTrigger = trig; return c;
+    }
+    // A player as the scene holds it, its scripts switched off: tag, body, collider, JugadorMov and SistemaCombo.
+    static JugadorMov Jugador(float x = 0, float y = 0)
+    {
+        var g = O("Jugador", x, y); g.tag = "Player";
+        g.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic; Box(g, 1);
+        var m = Off<JugadorMov>(g); m.rb = g.GetComponent<Rigidbody2D>(); m.anim = g.AddComponent<Animator>();
+        m.combo = Off<SistemaCombo>(g); m.combo.mov = m;
+        return m;
+    }
+
+    [Fact]
+    public void CamaraSigueAlJugadorDentroDeSusLimitesYCambiaDeObjetivo()
+    {
+        Ayuda.Nuevo();
+        var j = O("J", 3, 2); var otro = O("Otro", 40, -40);
+        var cam = O("Camara");
+        var f = cam.AddComponent<CameraFollow>();
+        (f.player, f.timeOffset, f.posOffset) = (j, 5, new Vector3(0, 1, -10));
+        (f.LeftLimit, f.Rightlimit, f.BottomLimit, f.TopLimit) = (-5, 5, -5, 5);
+        var t = cam.AddComponent<CamaraTargetManager>();
+        var seguidor = O("S"); var fo = seguidor.AddComponent<Follow>();
+        (fo.target, fo.offset) = (j.transform, new Vector3(1, 1, 0));
+        On(j, otro, cam, seguidor);
+        Host.Frame();
+        Assert.True(cam.transform.position.x > 0 && cam.transform.position.x < 1);
+        Assert.Equal(new Vector3(4, 3, 0), seguidor.transform.position);
+        Host.Frames(240);
+        Assert.Equal(new Vector3(3, 3, -10), cam.transform.position);
+        t.Poner_Nueva_Pos(otro);
+        Host.Frames(240);
+        Assert.Equal(new Vector3(5, -5, -10), cam.transform.position);
+    }
+
+    [Fact]
+    public void SacudidasDeCamaraPorDistanciaYPorTecla()
+    {
+        Ayuda.Nuevo();
+        var sh = O("Shaker").AddComponent<CameraShaker>();
+        var j = O("J", 4);
+        var d = O("D").AddComponent<ShakeByDistance>(); d.Player = j;
+        var k = O("K"); k.AddComponent<ShakeOnKeyPress>();
+        On(sh.gameObject, j, d.gameObject, k);
+        Host.Frame();
+        var s = sh.LastShake;
+        Assert.True(s.Sustained);
+        Assert.Equal(0.6f, s.ScaleMagnitude, 4);
+        j.transform.position = new Vector3(12, 0);
+        Host.Frame();
+        Assert.Equal(0f, s.ScaleMagnitude);
+        Input.Press(KeyCode.LeftShift);
+        Host.Frame();
+        Assert.False(sh.LastShake.Sustained);
+        Assert.Equal((2f, 10f, 5f), (sh.LastShake.Magnitude, sh.LastShake.Roughness, sh.LastShake.FadeOutTime));
+    }
+
+    [Fact]
+    public void ShowByDistanceSigueLaDistanciaHastaQueMuereElJugador()
+    {
+        Ayuda.Nuevo();
+        var j = O("J", 6); var hp = Off<SaludJugador>(j);
+        var g = O("Zona"); var s = g.AddComponent<ShowByDistance>();
+        var v = g.AddComponent<CanvasGroup>(); v.alpha = 0;
+        (s.HP, s.Player, s.VignetteAlpha, s.Min, s.Max, s.Divisor) = (hp, j.transform, new[] { v }, 2, 10, 2);
+        (s.Vibrar, s.Camera, s.Music, s.maxVol) = (Off<LerpPos_Rot_Scl>(g), Off<LerpPos_Rot_Scl>(O()), g.AddComponent<AudioSource>(), 10);
+        (s.FOV, s.Fov2, s.MaxFOV, s.DivisorFOV) = (g.AddComponent<Camera>(), 12, 60, 2);
+        On(j, g);
+        Host.Frames(300);
+        Assert.Equal(0.5f, v.alpha, 3);
+        Assert.Equal((2.5f, 0.25f, 0.6f), (s.Vibrar.VelocidadSacudir, s.Camera.VelocidadSacudir, s.Music.volume));
+        Assert.Equal(15f, s.FOV.fieldOfView, 3);
+        float a = v.alpha; hp.Actual = 0; j.transform.position = new Vector3(10, 0);
+        Host.Frames(300);
+        Assert.Equal((a, 0f), (v.alpha, s.Camera.VelocidadSacudir));
+        Assert.True(s.Music.volume < 0.01f);
+    }
+
+    [Fact]
+    public void ZonaLentaCambiaLaVelocidadDelJugadorSinObjeto()
+    {
+        Ayuda.Nuevo();
+        var m = Jugador();
+        var z = O("Lenta", 5); Box(z, 2, true);
+        var b = z.AddComponent<BoxSpeedPlayer>(); b.DivisionMov = 4; b.EffectoSalir = O("Polvo");
+        On(m.gameObject, z);
+        Host.Frame();
+        m.transform.position = new Vector3(5, 0);
+        Host.Frames(3);
+        Assert.Equal(4, m.OrVelocidad);
+        m.transform.position = Vector3.zero;
+        Host.Frames(3);
+        Assert.Equal(13, m.OrVelocidad);
+        Assert.Single(m.transform.Cast<Transform>());
+    }
+
+    // A water zone at x 5 with the scene's oxygen bar and fill.
+    static JumpTriggerWater Agua()
+    {
+        var bar = O("OxigenBar"); bar.AddComponent<CanvasGroup>().alpha = 0;
+        var fill = O("RellenoOXIGEN"); fill.AddComponent<Image>();
+        var z = O("Agua", 5); Box(z, 4, true);
+        var w = z.AddComponent<JumpTriggerWater>(); w.Potencia = new Vector2(0, 8);
+        On(bar, fill, z);
+        return w;
+    }
+
+    [Fact]
+    public void EnElAguaElJugadorNadaMientrasDuraElOxigenoYSaleDisparado()
+    {
+        Ayuda.Nuevo();
+        var w = Agua(); var m = Jugador(); m.rb.velocity = new Vector2(3, -6); On(m.gameObject);
+        Host.Frame();
+        m.transform.position = new Vector3(5, 0);
+        Host.Frame();
+        Assert.Equal((Vector2.zero, 1f), (m.rb.velocity, w.OxigenBar.alpha));
+        Host.Frames(6);
+        Assert.True(w.O2Bar.fillAmount < 1 && w.O2Bar.fillAmount > 0.7f);
+        Input.Press(KeyCode.UpArrow); Host.Frame(); Input.Release(KeyCode.UpArrow);
+        Assert.Equal(new Vector2(0, 8), m.rb.velocity);
+        m.rb.velocity = Vector2.zero;
+        Host.Frames(60);
+        Input.Press(KeyCode.UpArrow); Host.Frame();
+        Assert.Equal(Vector2.zero, m.rb.velocity);
+        Assert.True(w.OxigenBar.alpha < 0.1f);
+        m.transform.position = Vector3.zero;
+        Host.Frame();
+        Assert.Equal(new Vector2(0, 30), m.rb.velocity);
+    }
+
+    [Fact]
+    public void UnEnemigoQueAgarraAlEntrarAlAguaSueltaAlJugador()
+    {
+        Ayuda.Nuevo();
+        var w = Agua(); var m = Jugador();
+        var cam = Off<CameraFollow>(O("Camara"));
+        var e = O("Enemigo"); e.tag = "Enemy"; Box(e, 1);
+        e.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        var ai = Off<EnemyAI>(e); ai.anim = e.AddComponent<Animator>();
+        var p = O("Panel"); var h = Off<HittSkill>(p); ai.HitPanelSkill = p;
+        (h.AI, h.Jugador, h.Camara, h.GOF) = (ai, m.gameObject, cam, O("Fase"));
+        On(e, p);
+        Host.Frame();
+        e.transform.position = new Vector3(5, 0);
+        Host.Frame();
+        Assert.True(m.gameObject.activeSelf && h.GOF.activeSelf);
+        Assert.False(p.activeSelf);
+        Assert.Equal((new Vector3(5, 0), m.gameObject), (m.transform.position, cam.player));
+        Assert.Equal("Idle", ai.anim.currentState);
+    }
+
+    [Fact]
+    public void UnCuerpoQueEntraAlAguaSalpicaSegunSuVelocidad()
+    {
+        Ayuda.Nuevo();
+        var z = O("Agua"); Box(z, 10, true);
+        var fx = z.AddComponent<EffectsInstancier>();
+        (fx.Effect, fx.Low_Effect, fx.PositionWater) = (O("Grande"), O("Chica"), O("Nivel", 0, 3).transform);
+        On(z, fx.Effect, fx.Low_Effect, fx.PositionWater.gameObject);
+        foreach (var (x, v) in new[] { (-2f, 6f), (2f, 4f) })
+        {
+            var c = O("Cuerpo", x, 20); Box(c, 1);
+            var rb = c.AddComponent<Rigidbody2D>(); rb.bodyType = RigidbodyType2D.Kinematic; rb.velocity = new Vector2(0, -v);
+            On(c); Host.Frame();
+            c.transform.position = new Vector3(x, 0);
+            Host.Frame();
+            Assert.Equal(new Vector3(x, 3), fx.PositionWater.position);
+        }
+        var g = Object.FindObjectsOfType<Transform>().Where(t => t.name.EndsWith("(Clone)")).ToArray();
+        Assert.Equal(new[] { "Grande(Clone)", "Chica(Clone)" }, g.Select(t => t.name));
+        Assert.Equal(new Vector3(-2, 0), g[0].position);
+        Host.Frames(120);
+        Assert.All(g, t => Assert.True(t == null));
+    }
+}
