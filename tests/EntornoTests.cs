@@ -191,4 +191,62 @@ public class EntornoTests
         Host.Frames(120);
         Assert.All(g, t => Assert.True(t == null));
     }
+
+    static void Tecla(KeyCode k) { Input.Press(k); Host.Frame(); Input.Release(k); }
+
+    [Fact]
+    public void GaleriaMuestraYReproduceLasAnimacionesEnElLugarDelJugador()
+    {
+        Ayuda.Nuevo();
+        var gm = Off<GameManager>(O("GM")); gm.IdiomaActual = Idioma.Ingles;
+        var m = Jugador();
+        var z = O("Galeria", 5); Box(z, 4, true);
+        var g = z.AddComponent<GaleriaInspeccion>();
+        var n = new[] { "Lobo", "Gato", "Zorro" };
+        g.Transfurs = n.Select(x => O(x)).ToArray();
+        g.TransfursAnim = g.Transfurs.Select(t => t.AddComponent<Animator>()).ToArray();
+        (g.animPlay, g.Normal, g.SelectedImg) = (n.Select(x => x + "_anim").ToArray(), new Sprite(), new Sprite());
+        g.CuadroAnimDispo = n.Select(x => O().AddComponent<Image>()).ToArray();
+        (g.TransfurPanel, g.InstruccionActivar) = (O("Panel"), O("Instruccion"));
+        var t = O("Textos");
+        (g.NombreAnim, g.ReproducirZ, g.SalirZ) = (t.AddComponent<TextMeshProUGUI>(), t.AddComponent<TextMeshProUGUI>(), t.AddComponent<TextMeshProUGUI>());
+        var v = g.Transfurs[2].AddComponent<AnimatorGoViewer>(); v.inpsc = g; v.snd = new[] { AudioClip.Create("grr", 10, 1, 1000, false) };
+        g.Transfurs[2].AddComponent<AudioSource>();
+        On(gm.gameObject, m.gameObject, z, t);
+        Host.Frame();
+        Assert.Equal(("[Z] play", "[X] quit"), (g.ReproducirZ.text, g.SalirZ.text));
+        gm.IdiomaActual = Idioma.Español;
+        m.transform.position = new Vector3(5, 0); m.rb.velocity = Vector2.up; m.MovX = 5;
+        Host.Frame();
+        Assert.Equal(("[Z] reproducir", "[X] salir"), (g.ReproducirZ.text, g.SalirZ.text));
+        Assert.True(g.InstruccionActivar.activeSelf);
+        Tecla(KeyCode.Z);
+        Assert.True(g.TransfurPanel.activeSelf && !g.InstruccionActivar.activeSelf);
+        Assert.Equal((Vector2.zero, 0f, 9999f, "Idle"), (m.rb.velocity, m.MovX, m.combo.TiempoRecorte, m.anim.currentState));
+        Tecla(KeyCode.LeftArrow);
+        Assert.Equal(("Zorro", 2), (g.NombreAnim.text, g.Selecc));
+        Assert.Same(g.SelectedImg, g.CuadroAnimDispo[2].sprite);
+        Assert.Same(g.Normal, g.CuadroAnimDispo[0].sprite);
+        Tecla(KeyCode.RightArrow);
+        Assert.Equal("Lobo", g.NombreAnim.text);
+        Tecla(KeyCode.LeftArrow);
+        Host.Frames(20);
+        Tecla(KeyCode.Z);
+        Assert.False(m.gameObject.activeSelf || g.TransfurPanel.activeSelf);
+        Assert.True(g.Transfurs[2].activeSelf);
+        Assert.Equal((m.transform.position, "Zorro_anim"), (g.Transfurs[2].transform.position, g.TransfursAnim[2].currentState));
+        Host.Frame();
+        v.ReproducirSonido(0);
+        v.TerminarView();
+        Assert.Single(v.GetComponent<AudioSource>().oneShots);
+        Assert.True(m.gameObject.activeSelf && !g.Transfurs[2].activeSelf);
+        Assert.Equal(-1f, m.combo.TiempoRecorte);
+        Host.Frames(2);
+        Tecla(KeyCode.Z);
+        Assert.True(g.TransfurPanel.activeSelf);
+        Tecla(KeyCode.X);
+        Assert.False(g.TransfurPanel.activeSelf);
+        Assert.True(g.InstruccionActivar.activeSelf);
+        Assert.Equal(0.4f, m.combo.TiempoRecorte);
+    }
 }
