@@ -249,4 +249,69 @@ public class EntornoTests
         Assert.True(g.InstruccionActivar.activeSelf);
         Assert.Equal(0.4f, m.combo.TiempoRecorte);
     }
+
+    [Fact]
+    public void SangreEnPantallaSeVeConSusColoresYSeDesvanece()
+    {
+        Ayuda.Nuevo();
+        var g = O("Overlay"); var b = g.AddComponent<BloodOverlay>();
+        b.Sangre = new[] { 0, 1, 2, 3, 4 }.Select(i => { var c = O("S", 0, 0); c.AddComponent<Image>(); c.AddComponent<Outline>(); var k = c.AddComponent<CanvasGroup>(); k.alpha = 0; return k; }).ToArray();
+        On(g);
+        b.Añadir_Sangre_Overlay(2, Color.red, Color.blue);
+        var l = b.Sangre.Where(c => c.alpha > 0).ToArray();
+        Assert.InRange(l.Length, 1, 2);
+        Assert.All(l, c => Assert.True(c.alpha >= 0.5f && c.GetComponent<Image>().color.Equals(Color.red) && c.GetComponent<Outline>().effectColor.Equals(Color.blue)));
+        float a = l[0].alpha;
+        Host.Frames(60);
+        Assert.InRange(l[0].alpha, 0.55f * a, 0.65f * a);
+        b.Añadir_Sangre_Overlay(0, Color.red, Color.blue);
+        Assert.Equal(l.Length, b.Sangre.Count(c => c.alpha > 0));
+    }
+
+    [Fact]
+    public void LaSombraSeApoyaEnElSueloYSeEscondeSinSuelo()
+    {
+        Ayuda.Nuevo();
+        var suelo = O("Suelo", 0, -1); Box(suelo, 2);
+        var c = O("Cuerpo", 0.5f, 3); Box(c, 1);
+        var s = c.AddComponent<EntityShadow>();
+        s.rb = c.AddComponent<Rigidbody2D>(); s.rb.bodyType = RigidbodyType2D.Kinematic;
+        var so = O("Sombra"); (s.FakeShadow, s.ShadowRend, s.OffsetY) = (so.transform, so.AddComponent<SpriteRenderer>(), new Vector3(0, -1));
+        On(suelo, c, so);
+        Host.Frames(2);
+        Assert.Equal(new Vector3(0.5f, 0), so.transform.position);
+        Assert.Equal(0.125f, s.ShadowRend.color.a, 4);
+        Assert.True(so.activeSelf);
+        suelo.SetActive(false);
+        Host.Frames(2);
+        Assert.False(so.activeSelf);
+    }
+
+    [Fact]
+    public void DecalDestroyerSonidoYRecoloreo()
+    {
+        Ayuda.Nuevo();
+        var d = O("Decal"); var r = d.AddComponent<SpriteRenderer>(); r.color = Color.red; d.AddComponent<DesaparecerDecal>().Temp = 1;
+        var x = O("Caja", 2, 3); var de = x.AddComponent<Destroyer>(); (de.Timer, de.Efecto) = (1, O("Humo"));
+        var a = O("Snd"); var src = a.AddComponent<AudioSource>(); var p = a.AddComponent<ChancePitchSound>();
+        (p.MinPitch, p.MaxPitch, p.Minvol, p.MaxVol) = (2, 3, 0.2f, 0.4f);
+        var rc = O("Rec").AddComponent<RenderReColored>();
+        (rc.Sprites, rc.Particles, rc.newColor) = (new[] { r }, new[] { rc.gameObject.AddComponent<ParticleSystem>() }, Color.blue);
+        On(a);
+        Assert.True(src.pitch >= 2 && src.pitch <= 3 && src.volume >= 0.2f && src.volume <= 0.4f);
+        float pi = src.pitch; a.SetActive(false); a.SetActive(true);
+        Assert.NotEqual(pi, src.pitch);
+        On(rc.gameObject);
+        Host.Frame();
+        Assert.Equal((Color.blue, Color.blue, false), (r.color, rc.Particles[0].startColor, rc.enabled));
+        r.color = Color.red; On(d, x, de.Efecto);
+        Host.Frames(50);
+        Assert.Equal(Color.red, r.color);
+        Assert.True(x);
+        Host.Frames(15);
+        Assert.False(x);
+        Assert.Equal(new Vector3(2, 3), GameObject.Find("Humo(Clone)").transform.position);
+        Host.Frames(60);
+        Assert.Equal((1f, 0f), (r.color.r, (float)System.Math.Round(r.color.a, 2)));
+    }
 }
