@@ -314,4 +314,99 @@ public class EntornoTests
         Host.Frames(60);
         Assert.Equal((1f, 0f), (r.color.r, (float)System.Math.Round(r.color.a, 2)));
     }
+
+    [Fact]
+    public void FondoParallaxSeDesplazaConLaCamaraYDaLaVuelta()
+    {
+        Ayuda.Nuevo();
+        var cam = O("Main", 10, 5); cam.tag = "MainCamera"; cam.AddComponent<Camera>();
+        var f = O("Fondo"); var p = f.AddComponent<SpriteCycleParallax>(); p.factor = new Vector2(0.5f, 0.2f);
+        var c = f.GetComponent<SpriteCycle>();
+        for (int i = 0; i < 3; i++) { var r = O("T", 0, 0); r.transform.parent = f.transform; var s = r.AddComponent<SpriteRenderer>(); s.sprite = new Sprite(10); c.spriteRenderers.Add(s); }
+        float[] X() => c.spriteRenderers.Select(s => s.transform.localPosition.x).ToArray();
+        On(cam, f);
+        Assert.Equal(new[] { 0f, 10, 20 }, X());
+        Host.Frame();
+        Assert.Equal(new[] { 5f, 15, 25 }, X());
+        Assert.Equal(1f, f.transform.localPosition.y, 4);
+        cam.transform.position = new Vector3(50, 0);
+        Host.Frame();
+        Assert.Equal(new[] { 25f, 5, 15 }, X());
+        cam.transform.position = new Vector3(-22, 0);
+        Host.Frame();
+        Assert.Equal(new[] { 19f, -1, 9 }, X());
+    }
+
+    [Fact]
+    public void CharacterMotionGiraYDaVelocidadConElEje()
+    {
+        Ayuda.Nuevo();
+        var g = O("Personaje"); g.AddComponent<Animator>(); g.AddComponent<CharacterMotion>(); On(g);
+        var a = g.GetComponent<Animator>();
+        Input.Press(KeyCode.LeftArrow); Host.Frame();
+        Assert.Equal((180f, 1f), (g.transform.localEulerAngles.y, a.GetFloat("Forward")));
+        Input.Release(KeyCode.LeftArrow); Host.Frame();
+        Assert.Equal((180f, 0f), (g.transform.localEulerAngles.y, a.GetFloat("Forward")));
+        Input.Press(KeyCode.D); Host.Frame();
+        Assert.Equal((0f, 1f), (g.transform.localEulerAngles.y, a.GetFloat("Forward")));
+    }
+
+    [Fact]
+    public void LerperSeMueveEnPausaYCambiaDeDestino()
+    {
+        Ayuda.Nuevo();
+        var g = O("Panel"); var l = g.AddComponent<LerpPos_Rot_Scl>();
+        (l.StartPos, l.FinalPos) = (O("A", -4).transform, O("B", 10, 2).transform);
+        (l.Rotation, l.Rot_End, l.Scale, l.Scal_End) = (true, new Vector3(0, 0, 90), true, new Vector3(2, 2, 2));
+        l.SetDestinationLerper(1);
+        On(g);
+        Time.timeScale = 0;
+        Host.Frames(180);
+        Assert.Equal((new Vector3(10, 2), new Vector3(2, 2, 2)), (g.transform.localPosition, g.transform.localScale));
+        Assert.Equal(90f, g.transform.localEulerAngles.z, 3);
+        l.SetDestinationLerper(0); l.Poner_Escala_A_Cero(true);
+        Host.Frames(180);
+        Assert.Equal((new Vector3(-4, 0), new Vector3(2, 0, 2)), (g.transform.localPosition, g.transform.localScale));
+        l.Rescalar_a_0(); l.Scale = false;
+        Host.Frame();
+        Assert.Equal(Vector3.zero, g.transform.localScale);
+    }
+
+    [Fact]
+    public void TextoFadeApareceYDesaparece()
+    {
+        Ayuda.Nuevo();
+        var g = O("Texto"); g.AddComponent<TextMeshProUGUI>(); var a = g.AddComponent<CanvasGroup>(); a.alpha = 0;
+        var f = g.AddComponent<TextoFade>(); f.Ver = true; On(g);
+        Host.Frames(60);
+        Assert.True(a.alpha > 0.99f);
+        f.Ver = false;
+        Host.Frames(60);
+        Assert.True(a.alpha < 0.01f);
+    }
+
+    [Fact]
+    public void LetterWriterEscribeLetraPorLetraYVuelveAEmpezar()
+    {
+        foreach (bool tmp in new[] { false, true })
+        {
+            Ayuda.Nuevo();
+            var g = O("Dialogo"); var w = g.AddComponent<LetterWriter>();
+            if (tmp) w.dialogueTextTMP = g.AddComponent<TextMeshProUGUI>(); else w.dialogueText = g.AddComponent<Text>();
+            (w.sentence, w.dialogSpeed, w.PlaySound, w.Sound) = ("Hola", 0.1f, true, AudioClip.Create("bip", 10, 1, 1000, false));
+            var src = g.AddComponent<AudioSource>();
+            On(g);
+            string T() => tmp ? w.dialogueTextTMP.text : w.dialogueText.text;
+            Host.Frames(4, 0.1f);
+            Assert.Equal("Hol", T());
+            Host.Frames(3, 0.1f);
+            Assert.Equal("Hola", T());
+            Assert.Equal(4, src.oneShots.Count);
+            w.RewriteText();
+            Host.Frame(0.1f);
+            Assert.Equal("", T());
+            Host.Frames(2, 0.1f);
+            Assert.Equal("Ho", T());
+        }
+    }
 }
