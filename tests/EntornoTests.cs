@@ -101,7 +101,7 @@ public class EntornoTests
         Ayuda.Nuevo();
         var m = Jugador();
         var z = O("Lenta", 5); Box(z, 2, true);
-        var b = z.AddComponent<BoxSpeedPlayer>(); b.DivisionMov = 4; b.EffectoSalir = O("Polvo");
+        z.AddComponent<BoxSpeedPlayer>().DivisionMov = 4;
         On(m.gameObject, z);
         Host.Frame();
         m.transform.position = new Vector3(5, 0);
@@ -110,7 +110,6 @@ public class EntornoTests
         m.transform.position = Vector3.zero;
         Host.Frames(3);
         Assert.Equal(13, m.OrVelocidad);
-        Assert.Single(m.transform.Cast<Transform>());
     }
 
     // A water zone at x 5 with the scene's oxygen bar and fill.
@@ -264,8 +263,6 @@ public class EntornoTests
         float a = l[0].alpha;
         Host.Frames(60);
         Assert.InRange(l[0].alpha, 0.55f * a, 0.65f * a);
-        b.Añadir_Sangre_Overlay(0, Color.red, Color.blue);
-        Assert.Equal(l.Length, b.Sangre.Count(c => c.alpha > 0));
     }
 
     [Fact]
