@@ -122,10 +122,87 @@ public class FasesTests
         Assert.True(m.Fases[0].gameObject.activeSelf);
         m.PlayerHP.transform.position = new Vector3(30, 0, 0);
         Host.Frames(3);
-        Input.Press(KeyCode.X); Host.Frame(); Input.Release(KeyCode.X);
+        PulsarX();
         Host.Frames(60 * 4 + 5);
         Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(0, SaveSystem.CargarOpciones().UltimaFase);
         Assert.Equal(3, SaveSystem.CargarOpciones().UltimaEscena);
+    }
+
+    static GameObject Apagado(string n, float y = 0)
+    {
+        var g = new GameObject(n);
+        g.transform.position = new Vector3(0, y, 0);
+        g.SetActive(false);
+        return g;
+    }
+
+    static void PulsarX(int cuadros = 1)
+    {
+        Input.Press(KeyCode.X); Host.Frame(); Input.Release(KeyCode.X);
+        Host.Frames(cuadros - 1);
+    }
+
+    [Fact]
+    public void EscapeAlarmaCuentaAtrasYLaSalidaPideLaTarjeta()
+    {
+        Ayuda.Nuevo(2);
+        var m = Nivel(2, false);
+        foreach (var e in Object.FindObjectsOfType<EnemyAI>()) e.Moverse = false;
+        var g = Apagado("Escape");
+        var esc = g.AddComponent<EscapeModoManager>();
+        esc.AlarmSnd = g.AddComponent<AudioSource>();
+        esc.AlarmSnd.clip = AudioClip.Create("Alarma", 1, 1, 44100, false);
+        esc.Activator = new[] { Apagado("Activador") };
+        esc.flares = Object.FindObjectOfType<Camera>().gameObject.AddComponent<UnityStandardAssets.ImageEffects.BloomAndFlares>();
+        esc.flares.enabled = false;
+        esc.Tiempo = new GameObject("Tiempo").AddComponent<TextMeshProUGUI>();
+        esc.UIKeycard = Apagado("UIKeycard");
+        esc.Niveles = new[] { new GameObject("N0").transform, Apagado("N1", 10).transform };
+        esc.Actual = new GameObject("Marcador").transform;
+        g.SetActive(true);
+        var tarjeta = new GameObject("Tarjeta");
+        tarjeta.transform.position = new Vector3(20, 0, 0);
+        tarjeta.AddComponent<BoxCollider2D>().isTrigger = true;
+        tarjeta.AddComponent<KeyCardPicker>();
+        var salida = Object.FindObjectOfType<ContinuarFase>();
+        salida.RequiereKey = true;
+        salida.Keycard = Apagado("PideTarjeta");
+        salida.EscenaEspecifica = 7;
+
+        Host.Frames(60 * 4 - 5);
+        Assert.False(esc.AlarmSnd.isPlaying);
+        Assert.Equal("00:00.00", esc.Tiempo.text);
+        Host.Frames(10);
+        Assert.True(esc.AlarmSnd.isPlaying);
+        Assert.False(esc.Play);
+        Host.Frames(60 * 4);
+        Assert.True(esc.Play && esc.flares.enabled && esc.Activator[0].activeSelf);
+        Assert.StartsWith("07:59", esc.Tiempo.text);
+        m.Actual = 1;
+        Host.Frame();
+        Assert.Equal(10, esc.Actual.position.y);
+        m.Actual = 0;
+
+        var jug = m.PlayerHP.transform;
+        jug.position = new Vector3(30, 0, 0);
+        Host.Frames(3);
+        Assert.True(salida.Keycard.activeSelf);
+        Assert.False(salida.ParaContinuar.activeSelf);
+        PulsarX(60);
+        Assert.False(m.CubrirFase);
+        jug.position = new Vector3(20, 0, 0);
+        Host.Frames(3);
+        Assert.False(tarjeta);
+        Assert.True(esc.TieneKeyCard && esc.UIKeycard.activeSelf);
+        Assert.Equal(Vector3.one * 2, esc.UIKeycard.transform.localScale);
+        jug.position = new Vector3(30, 0, 0);
+        Host.Frames(3);
+        Assert.True(salida.ParaContinuar.activeSelf);
+        PulsarX();
+        Assert.True(m.CubrirFase);
+        Assert.False(esc.TieneKeyCard || esc.UIKeycard.activeSelf);
+        Host.Frames(60 * 4 + 5);
+        Assert.Equal(7, SceneManager.GetActiveScene().buildIndex);
     }
 }
