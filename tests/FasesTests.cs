@@ -205,4 +205,103 @@ public class FasesTests
         Host.Frames(60 * 4 + 5);
         Assert.Equal(7, SceneManager.GetActiveScene().buildIndex);
     }
+
+    // The wave sector (inactive until chosen) with its texts and panels, and the area chooser, on the level scene.
+    static WaveManAreaSelect Oleadas()
+    {
+        var m = Nivel(2, false);
+        foreach (var e in Object.FindObjectsOfType<EnemyAI>()) e.Moverse = false;
+        var enemigo = GameObject.Find("Enemigo2");
+        enemigo.SetActive(false);
+        enemigo.AddComponent<WaveEnemyHandler>();
+        var sector = Apagado("Sector");
+        var w = sector.AddComponent<WaveModeGameManager>();
+        foreach (var f in typeof(WaveModeGameManager).GetFields())
+        {
+            if (f.FieldType == typeof(TextMeshProUGUI)) f.SetValue(w, new GameObject(f.Name).AddComponent<TextMeshProUGUI>());
+            if (f.FieldType == typeof(LerpPos_Rot_Scl)) f.SetValue(w, new GameObject(f.Name).AddComponent<LerpPos_Rot_Scl>());
+        }
+        w.PanelOleada.TranslatePosition = w.CompletadoRound.TranslatePosition = w.CompletadoTxt.TranslatePosition = false;
+        w.OleadaLabel = w.pos = sector.transform;
+        w.GameOverPanel = Apagado("GameOver");
+        w.Facil = new[] { enemigo };
+        w.GeneradorPos = new[] { new GameObject("Generador").transform };
+        w.GeneradorPos[0].position = new Vector3(10, 0, 0);
+        w.Casilleros = Apagado("Casilleros");
+        w.BatallaMus = sector.AddComponent<AudioSource>();
+        var area = new GameObject("Areas").AddComponent<WaveManAreaSelect>();
+        area.Sectores = new[] { sector };
+        area.Panel = new GameObject("PanelAreas");
+        area.PanelStart = area.gameObject.AddComponent<CanvasGroup>();
+        area.man = m;
+        Host.Frame();
+        area.SeleccionarArea(0);
+        Host.Frame();
+        return area;
+    }
+
+    [Fact]
+    public void LasOleadasGeneranEnemigosPuntuanYCrecen()
+    {
+        Ayuda.Nuevo(2);
+        var area = Oleadas();
+        var w = Object.FindObjectOfType<WaveModeGameManager>();
+        Assert.False(area.Panel.activeSelf);
+        Assert.Equal(1, area.PanelStart.alpha);
+        Host.Frames(170);
+        Assert.False(w.START || GameObject.Find("Casilleros(Clone)"));
+        Host.Frames(10);
+        Assert.True(w.START && GameObject.Find("Casilleros(Clone)"));
+        Host.Frames(60 * 2 - 5);
+        Assert.Empty(Object.FindObjectsOfType<WaveEnemyHandler>());
+        Host.Frames(10);
+        Assert.Single(Object.FindObjectsOfType<WaveEnemyHandler>());
+        Host.Frames(60 * 10);
+        var e = Object.FindObjectsOfType<EnemyAI>().Where(a => a.GetComponent<WaveEnemyHandler>()).ToArray();
+        Assert.Equal(5, e.Length);
+        Assert.All(e, a => Assert.True(a.Moverse && a.gameObject.activeSelf));
+        e[0].DarDaño(10, 0.1f, "Hit1");
+        Assert.Equal("0000010", w.PuntajeActual.text);
+        foreach (var a in e) a.DarDaño(100, 0.1f, "Hit1");
+        Assert.Equal(5, w.EnemigosVencs);
+        Host.Frames(60 * 6);
+        Assert.Equal(2, w.OleadaActual);
+        Assert.Equal("2", w.OleadaActualCont.text);
+        Assert.InRange(w.EnemigosActuales, 7, 8);
+        Assert.Equal(0.6f, w.dificultad);
+    }
+
+    [Fact]
+    public void AlMorirGuardaLosRecordsMayoresYMuestraElPanel()
+    {
+        Ayuda.Nuevo(2);
+        var r = Apagado("Records").AddComponent<WaveModeGameManager>();
+        r.OleadaActual = 3; r.TiempoDeJuego = 100; r.Puntaje = 10;
+        SaveSystem.GuardarOleadas(r);
+        Oleadas();
+        var w = Object.FindObjectOfType<WaveModeGameManager>();
+        Assert.Equal("0000010", w.BestScore.text);
+        w.Dar_Puntaje(50);
+        Object.FindObjectOfType<SaludJugador>().DarDaño(500, 1, "Hit1");
+        Host.Frame();
+        Assert.Equal(0.001f, Time.timeScale);
+        var d = SaveSystem.CargarOleadas();
+        Assert.Equal((3f, 100f, 50f), (d.mejorOleada, d.mejorTiempo, d.mejorPuntaje));
+        Host.Frames(115);
+        Assert.False(w.GameOverPanel.activeSelf);
+        Host.Frames(10 + 180);
+        Assert.True(w.GameOverPanel.activeSelf);
+        Assert.Equal(("0000050", "0000010", "01", "03"), (w.PuntajeTerminado.text, w.MejorPuntajeFinalTxt.text, w.OleadaTerminada.text, w.MejorOleada.text));
+        Assert.Equal(Color.yellow, w.PuntajeTerminado.color);
+        Assert.NotEqual(Color.yellow, w.OleadaTerminada.color);
+        Assert.NotEqual(Color.yellow, w.TiempoDurado.color);
+        w.Resetear_Juego();
+        Host.Frame();
+        Assert.False(w.GameOverPanel.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+
+        Host.Reset(2);
+        Oleadas();
+        Assert.Equal("0000050", Object.FindObjectOfType<WaveModeGameManager>().BestScore.text);
+    }
 }
