@@ -7,10 +7,8 @@ using Xunit;
 // Level phases and the exit, escape mode, wave mode and the spawners, on the start program's level scene.
 public class FasesTests
 {
-    static T Get<T>(string n) => GameObject.Find(n).GetComponent<T>();
-
-    // The start program's level as scene `escena`; with `dos`, a copy of Fase1 is the inactive second phase.
-    static GameManager Nivel(int escena, bool dos = true)
+    // The start program's level; with `dos`, a copy of Fase1 is the inactive second phase.
+    static GameManager Nivel(bool dos = true)
     {
         Escenas.Nivel();
         var m = Object.FindObjectOfType<GameManager>();
@@ -28,7 +26,7 @@ public class FasesTests
     public void LaFasePoneAlJugadorYLasMuertesBajanLaCuota()
     {
         Ayuda.Nuevo(2);
-        var m = Nivel(2, false);
+        var m = Nivel(false);
         var f = m.Fases[0];
         f.PosicionInicial.localPosition = new Vector3(-3, 0, 0);
         m.PlayerHP.Actual = 30;
@@ -61,7 +59,7 @@ public class FasesTests
     public void EnHardcoreLaCuotaSigueSusReglas()
     {
         Ayuda.Nuevo(2);
-        var m = Nivel(2, false);
+        var m = Nivel(false);
         Object.FindObjectOfType<ControlJuego>().Hardcore = true;
         var f = m.Fases[0];
         Host.Frame();
@@ -72,7 +70,7 @@ public class FasesTests
         Assert.Equal("Derrota <color=orange>2</color> Enemigos Más", f.MensajeUI.text);
 
         Ayuda.Nuevo(2);
-        m = Nivel(2, false);
+        m = Nivel(false);
         Object.FindObjectOfType<ControlJuego>().Hardcore = true;
         f = m.Fases[0];
         f.HARDCORE = f.EnemigosDerrotar;
@@ -86,16 +84,15 @@ public class FasesTests
     public void LaSalidaPasaDeFaseGuardaYAlFinalCargaLaSiguienteEscena()
     {
         Ayuda.Nuevo(2);
-        Host.SceneLoader = i => { if (i == 2) Nivel(2); };
-        var m = Nivel(2);
+        Host.SceneLoader = i => { if (i == 2) Nivel(); };
+        var m = Nivel();
         foreach (var e in Object.FindObjectsOfType<EnemyAI>()) e.Moverse = false;
         Host.Frame();
         var jug = m.PlayerHP.transform;
         jug.position = new Vector3(30, 0, 0);
         Host.Frames(3);
-        var aviso = GameObject.Find("PulsaXContinuar");
-        Assert.True(aviso);
-        Input.Press(KeyCode.X); Host.Frame(); Input.Release(KeyCode.X);
+        Assert.True(GameObject.Find("PulsaXContinuar"));
+        PulsarX();
         Assert.True(m.CubrirFase);
         Assert.False(m.PlayerHP.mov.enabled);
         Host.Frames(61);
@@ -116,7 +113,7 @@ public class FasesTests
         Assert.True(m.Fases[1].gameObject.activeSelf);
 
         Host.Reset(2);
-        m = Nivel(2, false);
+        m = Nivel(false);
         Host.Frame();
         Assert.Equal(0, m.Actual);
         Assert.True(m.Fases[0].gameObject.activeSelf);
@@ -147,7 +144,7 @@ public class FasesTests
     public void EscapeAlarmaCuentaAtrasYLaSalidaPideLaTarjeta()
     {
         Ayuda.Nuevo(2);
-        var m = Nivel(2, false);
+        var m = Nivel(false);
         foreach (var e in Object.FindObjectsOfType<EnemyAI>()) e.Moverse = false;
         var g = Apagado("Escape");
         var esc = g.AddComponent<EscapeModoManager>();
@@ -209,7 +206,7 @@ public class FasesTests
     // The wave sector (inactive until chosen) with its texts and panels, and the area chooser, on the level scene.
     static WaveManAreaSelect Oleadas()
     {
-        var m = Nivel(2, false);
+        var m = Nivel(false);
         foreach (var e in Object.FindObjectsOfType<EnemyAI>()) e.Moverse = false;
         var enemigo = GameObject.Find("Enemigo2");
         enemigo.SetActive(false);
@@ -303,5 +300,64 @@ public class FasesTests
         Host.Reset(2);
         Oleadas();
         Assert.Equal("0000050", Object.FindObjectOfType<WaveModeGameManager>().BestScore.text);
+    }
+
+    static int N(string n) => Object.FindObjectsOfType<GameObject>().Count(o => o.name == n);
+
+    static T Con<T>(string n, float x = 0) where T : Component
+    {
+        var g = Apagado(n);
+        g.transform.position = new Vector3(x, 0, 0);
+        return g.AddComponent<T>();
+    }
+
+    [Fact]
+    public void GeneradoresYDecoradoAleatorio()
+    {
+        Ayuda.Nuevo(2);
+        Random.InitState(3);
+        var nivel = new GameObject("Nivel").AddComponent<NivelStartup>();
+        nivel.enabled = false;
+        var sp = Con<EnemySpawner>("Generador");
+        sp.SpawnPoints = new[] { new GameObject("Punto").transform };
+        sp.SpawnPoints[0].position = new Vector3(5, 2, 0);
+        sp.Enemigos = new[] { Apagado("Enemigo") };
+        var ip = Con<InstanciaPorDistancia>("Onda");
+        ip.OBJInstanciar = new GameObject("Pico");
+        ip.TiempoInstancs = 0.5f;
+        ip.TiempoEsperaDesactivar = 1.6f;
+        var rs = Con<RandomSpawn>("Activa");
+        rs.ActivarOBJS = true;
+        rs.Calls = new[] { Apagado("A"), Apagado("B"), Apagado("C") };
+        var ri = Con<RandomSpawn>("Crea", 7);
+        ri.Cuenta = 2;
+        ri.Calls = new[] { new GameObject("Caja") };
+        var mb = Con<MultiObjPosBorrar>("Borrar");
+        mb.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        mb.LayerObjetos = 9; mb.Y = 1; mb.MinDist = 2; mb.MaxDist = 4;
+        foreach (var c in new Component[] { sp, ip, rs, ri, mb }) c.gameObject.SetActive(true);
+
+        Assert.Same(nivel.transform, rs.transform.parent);
+        Assert.InRange(rs.Calls.Count(c => c.activeSelf), 1, 2);
+        Assert.Equal(2, N("Caja(Clone)"));
+        Assert.Equal(new Vector3(7, 0, 0), GameObject.Find("Caja(Clone)").transform.position);
+        Assert.InRange(mb.transform.localPosition.x, 2, 4);
+        Assert.Equal(1, mb.transform.localPosition.y);
+        var capas = new[] { 9, 0 }.Select(l => Con<Rigidbody2D>("Cosa", mb.transform.position.x)).ToArray();
+        capas[0].gameObject.layer = 9;
+        foreach (var c in capas) { c.gameObject.AddComponent<BoxCollider2D>(); c.gravityScale = 0; c.transform.position = mb.transform.position; c.gameObject.SetActive(true); }
+
+        Host.Frame();
+        Assert.Equal(1, N("Enemigo(Clone)"));
+        Assert.Equal(new Vector3(5, 2, 0), GameObject.Find("Enemigo(Clone)").transform.position);
+        Assert.InRange(sp.TempActual, 1, 3);
+        Host.Frames((int)(sp.TempActual * 60) + 1);
+        Assert.Equal(2, N("Enemigo(Clone)"));
+        Assert.False(capas[0].gameObject.activeSelf);
+        Assert.True(capas[1].gameObject.activeSelf);
+        Host.Frames(90 - (int)(sp.TempActual * 60) + 10);
+        Assert.Equal(new[] { 1, 1.4f, 1.8f }, Object.FindObjectsOfType<GameObject>().Where(o => o.name == "Pico(Clone)").Select(o => o.transform.localScale.y));
+        Assert.False(ip);
+        Assert.Equal(0.3f, DitzeGames.Effects.CameraEffects.LastDuration);
     }
 }
