@@ -13,8 +13,6 @@ public abstract class AudioImporter : MonoBehaviour
     public virtual bool isInitialized { get; protected set; }
     public virtual bool isError { get; protected set; }
     public virtual string error { get; protected set; }
-    // Raised by OnLoaded with the loaded clip.
-    public event Action<AudioClip> Loaded;
 
     // Takes a path or a URI.
     public void Import(string path)
@@ -25,7 +23,8 @@ public abstract class AudioImporter : MonoBehaviour
 
     public abstract void Abort();
     protected abstract void Import();
-    protected void OnLoaded() => Loaded?.Invoke(audioClip);
+    // The asset's loaded notification: nothing in the game listens to it.
+    protected void OnLoaded() { }
 }
 
 public abstract class DecoderImporter : AudioImporter
