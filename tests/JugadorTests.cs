@@ -103,4 +103,56 @@ public class JugadorTests
         E(2).MATAR();
         Assert.Equal(puntos + 5, M.PuntajeActual);
     }
+
+    static GameObject Hijo(Component c, string n) => c.transform.Cast<Transform>().First(t => t.name == n).gameObject;
+    static SaludJugador S => Object.FindObjectOfType<SaludJugador>();
+    static T Pon<T>(float x, float y = 0, float lado = 1) where T : Component
+    {
+        var g = new GameObject(typeof(T).Name);
+        g.transform.position = new Vector3(x, y, 0);
+        var c = g.AddComponent<BoxCollider2D>();
+        c.isTrigger = true;
+        c.size = new Vector2(lado, lado);
+        return g.AddComponent<T>();
+    }
+
+    [Fact]
+    public void EnemigosPersiguenSaltanYAtacan()
+    {
+        Nivel(false);
+        var e = E(1);
+        Host.Frames(30);
+        Assert.True(e.transform.position.x < 7.5f && e.rb.velocity.x < -1);
+        Assert.Equal(0, e.transform.localRotation.eulerAngles.y);
+        J.transform.position = new Vector3(16, 0, 0); Host.Frames(30);
+        Assert.Equal(180, e.transform.localRotation.eulerAngles.y);
+        Assert.True(e.rb.velocity.x > 1);
+        // Within 3 units it waits EsperaAntesPegar (1 s), then attacks; the clip switches its hitbox on.
+        J.transform.position = Vector3.zero;
+        e.transform.position = new Vector3(1.5f, 0, 0); e.rb.velocity = Vector2.zero;
+        Host.Frames(40);
+        Assert.DoesNotContain("Golpe1", e.anim.played);
+        Host.Frames(40);
+        Assert.Contains("Golpe1", e.anim.played);
+        var caja = Hijo(e, "HitboxEnemigo");
+        caja.transform.localPosition = new Vector3(-1, 0, 0); // in front: the enemy faces left at rotation 0
+        caja.SetActive(true); Host.Frames(2);
+        Assert.Equal(90, S.Actual);
+
+        E(2).Moverse = false; E(2).transform.position = new Vector3(12, 0, 0); E(2).rb.velocity = Vector2.zero;
+        var zona = Pon<JumpAI>(12, 0, 6);
+        zona.SaltoPotencia = 10; zona.SaltoEnX = -3; zona.EnemigMask = new LayerMask { value = 1 };
+        Host.Frames(30);
+        Assert.DoesNotContain("Salto", E(2).anim.played);
+        Host.Frames(60);
+        Assert.Contains("Salto", E(2).anim.played);
+        Assert.True(E(2).rb.velocity.x < 0);
+
+        // With the player dead, enemies come near the body and stop.
+        S.MuertePersonalizada = true; S.Actual = 0;
+        e.transform.position = J.transform.position + new Vector3(9, 0, 0);
+        Host.Frames(240);
+        Assert.InRange(e.transform.position.x - J.transform.position.x, 3.5f, 4.5f);
+        Assert.InRange(e.rb.velocity.x, -0.5f, 0.5f);
+    }
 }
