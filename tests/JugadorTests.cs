@@ -155,4 +155,69 @@ public class JugadorTests
         Assert.InRange(e.transform.position.x - J.transform.position.x, 3.5f, 4.5f);
         Assert.InRange(e.rb.velocity.x, -0.5f, 0.5f);
     }
+
+    static bool Guardado => System.IO.File.Exists(Ayuda.Datos + "ChangedParodia.Teff");
+
+    [Fact]
+    public void HeridoConPocaVidaMuereYLaEscenaSeRecarga()
+    {
+        Nivel();
+        S.DarDaño(30, 0.5f, "Hit1"); Host.Frame();
+        Assert.Equal(70, S.Actual);
+        Assert.Equal(0.7f, S.BarraVida.fillAmount, 3);
+        Assert.False(J.enabled);
+        Assert.Equal(30, M.DañoTotalRecibido);
+        Assert.False(S.HPBajaUI.activeSelf);
+        S.DarDaño(55, 0.5f, "Hit1"); Host.Frames(30);
+        Assert.True(S.HPBajaUI.activeSelf);
+        Assert.True(M.BordesRojos.alpha > 0.9f);
+        S.MuertePersonalizada = false;
+        S.DarDaño(20, 0.5f, "Hit1"); Host.Frames(90);
+        Assert.True(M.Cubrir);
+        Assert.False(Guardado);
+        Host.Frames(300);
+        Assert.True(Guardado);
+        Assert.Equal(100, S.Actual);
+        Assert.Equal(1, M.ReiniciosTotales);
+    }
+
+    [Fact]
+    public void MuertePersonalizadaSeReiniciaManteniendoZ()
+    {
+        Nivel();
+        S.MuertePersonalizada = true; S.DeadAnim = "Muerte2";
+        S.DarDaño(120, 0.5f, "Hit1"); Host.Frames(2);
+        Assert.Equal("Muerte2", A.currentState);
+        Assert.True(M.KeyParaReset.activeSelf);
+        Input.Press(Z); Host.Frames(30); Input.Release(Z);
+        Assert.True(M.Reseteando.activeSelf);
+        Assert.InRange(M.CargaReseteo.value, 3, 4);
+        Host.Frame();
+        Assert.Equal(0, M.CargaReseteo.value);
+        Assert.True(M.KeyParaReset.activeSelf);
+        Input.Press(Z); Host.Frames(70); Input.Release(Z);
+        Assert.True(M.Cubrir);
+        Host.Frames(360);
+        Assert.Equal(100, S.Actual);
+        Assert.Equal(1, M.ReiniciosTotales);
+    }
+
+    [Fact]
+    public void BotiquinCuraHastaElMaximo()
+    {
+        Nivel();
+        S.Actual = 80;
+        var hp = Pon<HPJugador>(0); hp.Efecto = new GameObject("Cura"); Host.Frames(2);
+        Assert.Equal(100, S.Actual);
+        Assert.False(hp);
+        Assert.Equal(1, N("Cura(Clone)"));
+        // Full or dead, the pickup stays.
+        var lleno = Pon<HPJugador>(0); Host.Frames(2);
+        Assert.True(lleno);
+        S.Actual = 0;
+        J.transform.position = new Vector3(3, 0, 0);
+        var muerto = Pon<HPJugador>(3); Host.Frames(2);
+        Assert.True(muerto);
+        Assert.Equal(0, S.Actual);
+    }
 }
