@@ -6,7 +6,8 @@ using static UnityEngine.KeyCode;
 // Player movement, combat, items and grabs in the start program's level scene (Escenas.Nivel).
 public class JugadorTests
 {
-    static JugadorMov J => Object.FindObjectOfType<JugadorMov>();
+    static JugadorMov j;
+    static JugadorMov J => j ? j : (j = Object.FindObjectOfType<JugadorMov>());
     static SistemaCombo C => J.combo;
     static GameManager M => Object.FindObjectOfType<GameManager>();
     static EnemyAI E(int i) => GameObject.Find("Enemigo" + i).GetComponent<EnemyAI>();
@@ -105,7 +106,7 @@ public class JugadorTests
     }
 
     static GameObject Hijo(Component c, string n) => c.transform.Cast<Transform>().First(t => t.name == n).gameObject;
-    static SaludJugador S => Object.FindObjectOfType<SaludJugador>();
+    static SaludJugador S => J.GetComponent<SaludJugador>();
     static T Pon<T>(float x, float y = 0, float lado = 1) where T : Component
     {
         var g = new GameObject(typeof(T).Name);
@@ -219,5 +220,109 @@ public class JugadorTests
         var muerto = Pon<HPJugador>(3); Host.Frames(2);
         Assert.True(muerto);
         Assert.Equal(0, S.Actual);
+    }
+
+    // A hitbox switched on for a moment, as an attack clip does.
+    static void Pulso(GameObject g) { g.SetActive(true); Host.Frames(2); g.SetActive(false); Host.Frames(2); }
+
+    // A grab box as the grab clips switch it on: the player's on Jugador, an enemy's on the enemy.
+    static GrabbingHitBox Agarre(Component padre, string objetivo, float x = 1)
+    {
+        var g = new GameObject("Agarre");
+        g.SetActive(false);
+        g.transform.parent = padre.transform;
+        g.transform.localPosition = new Vector3(x, 0, 0);
+        g.AddComponent<BoxCollider2D>().isTrigger = true;
+        var a = g.AddComponent<GrabbingHitBox>();
+        a.Objetivo = objetivo;
+        return a;
+    }
+
+    [Fact]
+    public void AgarraGolpeaYLanzaAUnEnemigo()
+    {
+        Nivel();
+        var e = E(1);
+        e.transform.position = new Vector3(1.2f, 0, 0);
+        K(X);
+        Assert.Equal("G_Colin_Start_Grab", A.currentState);
+        var caja = Agarre(J, "Enemy");
+        caja.combo = C;
+        // Traps can't be grabbed.
+        e.EsUnaTrampa = true;
+        Pulso(caja.gameObject);
+        Assert.Null(C.AI);
+        e.EsUnaTrampa = false;
+        Pulso(caja.gameObject);
+        Assert.Equal(e, C.AI);
+        Assert.False(e.gameObject.activeSelf);
+        Assert.False(J.enabled);
+        C.DAÑAR_ENEMIGO(5);
+        Assert.Equal(65, e.Vida);
+        Assert.Equal(5, M.DañoTotalHecho);
+        K(X);
+        Assert.Equal(e, C.AI);
+        Host.Frames(80);
+        K(X);
+        Assert.Null(C.AI);
+        Assert.True(e.gameObject.activeSelf);
+        Assert.Equal(63, e.Vida);
+        Assert.True(e.rb.velocity.y > 5 && e.rb.velocity.x > 1);
+        // Held to the end of the timer, it is let go on its own.
+        Host.Frames(60);
+        e.transform.position = new Vector3(1.2f, 0, 0);
+        Pulso(caja.gameObject);
+        Assert.Equal(e, C.AI);
+        Host.Frames(180);
+        Assert.Null(C.AI);
+        Assert.True(e.gameObject.activeSelf);
+    }
+
+    static HittSkill Panel(EnemyAI e)
+    {
+        var p = e.HitPanelSkill.AddComponent<HittSkill>();
+        p.pivot = new GameObject("Pivot").transform;
+        p.Barra = new GameObject("Barra").AddComponent<UnityEngine.UI.Image>();
+        p.ResisSlider = new GameObject("Resistencia").AddComponent<UnityEngine.UI.Slider>();
+        p.Camara = S.Camara;
+        var v = e.gameObject.AddComponent<VidaEemigo>();
+        v.AI = e;
+        var caja = Agarre(e, "Player", -1);
+        caja.AI = e; caja.EsEnemigo = true; caja.GrabBoxHolder = v;
+        return p;
+    }
+
+    static void Agarrar(EnemyAI e)
+    {
+        e.transform.position = J.transform.position + new Vector3(1.5f, 0, 0);
+        var caja = Hijo(e, "Agarre");
+        Pulso(caja);
+    }
+
+    [Fact]
+    public void ElEnemigoAgarraYElJugadorSeZafaOMuere()
+    {
+        Nivel();
+        var e = E(1);
+        var p = Panel(e);
+        Host.Frame();
+        Agarrar(e);
+        Assert.False(J.gameObject.activeSelf);
+        Assert.True(p.gameObject.activeSelf);
+        Assert.True(e.anim.GetBool("Agarre"));
+        for (int i = 0; i < 8; i++) { K(LeftArrow); K(RightArrow); }
+        Assert.True(J.gameObject.activeSelf);
+        Assert.False(p.gameObject.activeSelf);
+        Assert.Equal(e.transform.position.x, J.transform.position.x, 1);
+
+        // Left to drain, the next grab clip event ends it.
+        Host.Frames(60);
+        Agarrar(e);
+        Host.Frames(60);
+        Assert.True(S.Actual < 0);
+        e.GetComponent<VidaEemigo>().DañarJugadorLatex(10);
+        Assert.Equal("GrabbedDeath", e.anim.currentState);
+        Host.Frame();
+        Assert.True(M.KeyParaReset.activeSelf);
     }
 }
