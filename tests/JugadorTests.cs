@@ -325,4 +325,54 @@ public class JugadorTests
         Host.Frame();
         Assert.True(M.KeyParaReset.activeSelf);
     }
+
+    static ItemHitbox tubo;
+    static ItemHitbox Tubo => tubo ? tubo : (tubo = Object.FindObjectOfType<ItemHitbox>());
+
+    static void Equipar()
+    {
+        J.transform.position = Tubo.transform.position - new Vector3(1, 0, 0);
+        Host.Frames(2);
+        K(X);
+    }
+
+    [Fact]
+    public void TransfurAlLlenarLaBarraDeColocarse()
+    {
+        Nivel();
+        var forma = new GameObject("Forma");
+        forma.transform.position = new Vector3(0, -100, 0);
+        Ayuda.Obj("Cuerpo", forma.transform).AddComponent<VidaEemigo>().AI = E(2);
+        Tubo.PuedeColocarse = true; Tubo.TransfurOBJ = forma;
+        Equipar();
+        Assert.Equal(Tubo, C.ObjetoItem);
+        Input.Press(V); Host.Frames(20); Input.Release(V); Host.Frame();
+        Assert.Equal(0, C.ColocandoseBarra.value);
+        Assert.False(C.ColocandosePanel.activeSelf);
+        E(1).transform.position = J.transform.position + new Vector3(3, 0, 0);
+        Input.Press(V); Host.Frames(65);
+        Assert.True(C.CONVERTIDO);
+        Assert.False(C.enabled);
+        Assert.Equal("Cuerpo", S.Camara.player.name);
+        Assert.False(GameObject.Find("Salida"));
+        Assert.All(Object.FindObjectsOfType<EnemyAI>(), e => Assert.True(e.PLAYERCONVERTIDO));
+        Host.Frames(10);
+        Assert.True(E(1).rb.velocity.x > 2);
+    }
+
+    [Fact]
+    public void AgarradoMientrasSeColocaTerminaEnTransfur()
+    {
+        Nivel();
+        Panel(E(1));
+        Tubo.PuedeColocarse = true; Tubo.TransNmbBlancoCono = "Transfur_Tubo";
+        Equipar();
+        Input.Press(V); Host.Frames(10);
+        Agarrar(E(1));
+        Assert.Equal(0, S.Actual);
+        Assert.False(J.gameObject.activeSelf);
+        Assert.Equal("Transfur_Tubo", E(1).anim.currentState);
+        Host.Frame();
+        Assert.True(M.KeyParaReset.activeSelf);
+    }
 }
