@@ -10,7 +10,7 @@ using UnityStandardAssets.ImageEffects;
 
 public static class Escenas
 {
-    public const int CapaPiso = 8, CapaItems = 9;
+    public const int CapaPiso = 8, CapaItems = 14;
     static Transform raiz;
 
     /// <summary>Scene loader hook: builds scene 0 (menu) or 1 (level); other indexes stay empty.</summary>

@@ -375,4 +375,72 @@ public class JugadorTests
         Host.Frame();
         Assert.True(M.KeyParaReset.activeSelf);
     }
+
+    [Fact]
+    public void ObjetoSeEquipaSueltaYLanza()
+    {
+        Nivel();
+        J.transform.position = Tubo.transform.position - new Vector3(1, 0, 0); Host.Frames(2);
+        Assert.True(Tubo.Control.activeSelf);
+        K(X);
+        Assert.False(Tubo.gameObject.activeSelf);
+        Assert.Equal(J.transform, Tubo.transform.parent);
+        Assert.Equal(13 / 2.4f, J.OrVelocidad, 3);
+        Host.Frames(40);
+        K(KeyCode.C);
+        Assert.True(Tubo.gameObject.activeSelf);
+        Assert.Equal("Fase1", Tubo.transform.parent.name);
+        Assert.True(Tubo.GetComponent<Rigidbody2D>().velocity.y > 0);
+        Assert.Equal(13, J.OrVelocidad);
+        Host.Frames(60);
+
+        Equipar(); Host.Frames(40);
+        Input.Press(KeyCode.A); Host.Frames(30); Input.Release(KeyCode.A); Host.Frame();
+        Assert.Equal("Colin_Item_Throw", A.currentState);
+        float carga = C.CargaFuerzaItem.value;
+        Assert.InRange(carga, 7, 8);
+        var e = E(1);
+        Assert.True(J.Volteo); // A is also the Horizontal axis: the throw goes left
+        e.transform.position = J.transform.position - new Vector3(4, 0, 0);
+        Tubo.SizeBox = new Vector2(1, 1); Tubo.PuedeClavarse = true;
+        Random.InitState(3);
+        C.LANZAR_EL_ITEM();
+        Assert.Equal(1, M.ObjetosLanzados);
+        Assert.Equal(carga, Tubo.hitBox.daño);
+        Host.Frames(20);
+        // The charge as damage, then (with this seed) a gore kill for the rest of its life.
+        Assert.Equal(70 + carga, M.DañoTotalHecho);
+        Assert.True(e.GoreKill);
+    }
+
+    [Fact]
+    public void ObjetoPegableGolpeaSeGastaYSeActiva()
+    {
+        Nivel();
+        Tubo.SePuedePegar = true; Tubo.Special = true; Tubo.Usos = 1;
+        Tubo.Instancier = new GameObject("Disparo");
+        Equipar(); Host.Frames(40);
+        K(V);
+        Assert.Equal("Colin_Activation_Item", A.currentState);
+        C.INSTANCE_ITEM_NOW();
+        C.INSTANCE_ITEM_NOW();
+        Assert.Equal(1, N("Disparo(Clone)"));
+        Assert.Equal("[0]", C.UsosObj.text);
+        Host.Frames(40);
+        K(Z);
+        Assert.Equal("6 Melee_1", A.currentState);
+        var e = E(1);
+        e.transform.position = J.transform.position + new Vector3(1.2f, 0, 0);
+        var caja = C.Hitboxes[0];
+        caja.DañoMin = caja.DañoMax = 40;
+        Pulso(caja.gameObject);
+        Assert.Equal(30, Tubo.VidaObjeto);
+        Pulso(caja.gameObject);
+        Assert.Equal(1, M.ArmasDeManoRotas);
+        Assert.Null(C.ObjetoItem);
+        Assert.True(Tubo.gameObject.activeSelf);
+        // Dropping with empty hands does nothing.
+        C.Soltar_Item();
+        Assert.Equal("Idle", A.currentState);
+    }
 }
