@@ -280,7 +280,7 @@ public static class Escenas
         combo.AtaqueK = KeyCode.Z;
         combo.DropeoK = KeyCode.C;
         combo.ColocarseK = KeyCode.V;
-        combo.LanzarK = KeyCode.A;
+        combo.LanzarK = KeyCode.F;
         combo.TiempoDebug = Con<Text>("TiempoDebug", hud);
         combo.LerpItemPanel = Con<LerpPos_Rot_Scl>("PanelItem", hud);
         combo.LerpItemPanel.TranslatePosition = false;
@@ -336,7 +336,9 @@ public static class Escenas
             e.SPRSangre = salud.SPRSangre;
             e.BloodNormal = e.BloodMasiva = e.BloodUppercut = efecto;
             e.GolpeMuro = e.GoreSnd = new[] { AudioClip.Create("Golpe", 1, 1, 44100, false) };
-            Golpe("HitboxEnemigo", e.transform, "Player", 10, efecto).Enemigo = true;
+            var golpe = Golpe("HitboxEnemigo", e.transform, "Player", 10, efecto);
+            golpe.Enemigo = true;
+            golpe.transform.localPosition = new Vector3(-1, 0, 0);
             fase.EnemigosDerrotar.Add(new Enemigo { ai = e });
         }
 
@@ -352,6 +354,7 @@ public static class Escenas
         item.hitBox = item.HitboxEtc.GetComponent<HitBox>();
         item.ImpactEfecto = efecto;
         item.ImpactoSND = item.funniSound = new[] { AudioClip.Create("Impacto", 1, 1, 44100, false) };
+        item.SizeBox = new Vector2(1, 1);
         item.Nombre = "Tubo";
         item.NombreIngles = "Pipe";
         item.Normal = item.Activado = item.ImagenSpr = new Sprite();

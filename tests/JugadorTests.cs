@@ -136,7 +136,6 @@ public class JugadorTests
         Host.Frames(40);
         Assert.Contains("Golpe1", e.anim.played);
         var caja = Hijo(e, "HitboxEnemigo");
-        caja.transform.localPosition = new Vector3(-1, 0, 0); // in front: the enemy faces left at rotation 0
         caja.SetActive(true); Host.Frames(2);
         Assert.Equal(90, S.Actual);
 
@@ -395,14 +394,13 @@ public class JugadorTests
         Host.Frames(60);
 
         Equipar(); Host.Frames(40);
-        Input.Press(KeyCode.A); Host.Frames(30); Input.Release(KeyCode.A); Host.Frame();
+        Input.Press(KeyCode.F); Host.Frames(30); Input.Release(KeyCode.F); Host.Frame();
         Assert.Equal("Colin_Item_Throw", A.currentState);
         float carga = C.CargaFuerzaItem.value;
         Assert.InRange(carga, 7, 8);
         var e = E(1);
-        Assert.True(J.Volteo); // A is also the Horizontal axis: the throw goes left
-        e.transform.position = J.transform.position - new Vector3(4, 0, 0);
-        Tubo.SizeBox = new Vector2(1, 1); Tubo.PuedeClavarse = true;
+        e.transform.position = J.transform.position + new Vector3(J.Volteo ? -4 : 4, 0, 0);
+        Tubo.PuedeClavarse = true;
         Random.InitState(3);
         C.LANZAR_EL_ITEM();
         Assert.Equal(1, M.ObjetosLanzados);
