@@ -3,7 +3,7 @@ using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-// Shared set-up for the tests: a clean engine and an empty data folder for the save files.
+// Shared set-up for the tests: a clean engine, repeatable random numbers and an empty data folder for the save files.
 static class Ayuda
 {
     public static string Datos;
@@ -12,6 +12,7 @@ static class Ayuda
     {
         Host.SceneLoader = null;
         Host.Reset(escena);
+        Random.InitState(1);
         Datos = Path.Combine(Path.GetTempPath(), "juego-tests", Path.GetRandomFileName()) + Path.DirectorySeparatorChar;
         Directory.CreateDirectory(Datos);
         Application.SetPersistentDataPath(Datos);
