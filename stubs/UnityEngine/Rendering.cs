@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
 
-    // No controller or clips: records the states played and the parameters set (GetBool/GetInteger/GetFloat read them back;
+    // No controller or clips: records the states played and the parameters set (GetBool/GetFloat read them back;
     // a trigger reads back as a true bool).
     public class Animator : Behaviour
     {
@@ -26,7 +26,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => Set(name, value);
         public void SetTrigger(string name) => Set(name, true);
         public bool GetBool(string name) => Get<bool>(name);
-        public int GetInteger(string name) => Get<int>(name);
         public float GetFloat(string name) => Get<float>(name);
     }
 
@@ -53,13 +52,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        List<Vector3> points = new List<Vector3> { Vector3.zero, Vector3.zero };
-        public int positionCount
-        {
-            get => points.Count;
-            set { while (points.Count > value) points.RemoveAt(points.Count - 1); while (points.Count < value) points.Add(Vector3.zero); }
-        }
-        public void SetPosition(int index, Vector3 position) { if (index >= positionCount) positionCount = index + 1; points[index] = position; }
+        List<Vector3> points = new List<Vector3>();
+        public void SetPosition(int index, Vector3 position) { while (points.Count <= index) points.Add(Vector3.zero); points[index] = position; }
         public Vector3 GetPosition(int index) => points[index];
     }
 
