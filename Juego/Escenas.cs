@@ -229,7 +229,7 @@ public static class Escenas
         return h;
     }
 
-    /// <summary>Scene 1: one phase with the player, two enemies, an item and the exit.</summary>
+    /// <summary>Scene 1: one phase with the player, two enemies, an item, a health pickup and the exit.</summary>
     public static void Nivel()
     {
         Empezar("Nivel");
@@ -239,13 +239,18 @@ public static class Escenas
         piso.size = new Vector2(200, 1);
         piso.gameObject.layer = CapaPiso;
         var mascaraPiso = new LayerMask { value = 1 << CapaPiso };
+        // Characters slide on a frictionless material; the items keep the default one and come to rest.
+        var sinFriccion = new PhysicsMaterial2D { friction = 0 };
+        // Prefabs are assets, not scene objects: they wait under an inactive holder, and their clones are active.
+        var prefabs = Obj("Prefabs");
+        prefabs.SetActive(false);
 
         var jug = Obj("Jugador", null, 0, 0);
         jug.tag = "Player";
         var cuerpo = jug.AddComponent<Rigidbody2D>();
         cuerpo.freezeRotation = true;
         cuerpo.gravityScale = 4;
-        jug.AddComponent<BoxCollider2D>();
+        jug.AddComponent<BoxCollider2D>().sharedMaterial = sinFriccion;
         jug.AddComponent<AudioSource>();
         var mov = jug.AddComponent<JugadorMov>();
         var salud = jug.AddComponent<SaludJugador>();
@@ -297,9 +302,26 @@ public static class Escenas
         combo.InstancierPosActiv = Obj("PosActivacion", jug.transform, 1, 0).transform;
         combo.ObjetoMask = new LayerMask { value = 1 << CapaItems };
         combo.CircleCheck = 3;
+        combo.funniMeme = new[] { AudioClip.Create("Meme", 1, 1, 44100, false) };
         combo.Hitboxes = new[] { Golpe("HitboxJugador", jug.transform, "Enemy", 10, efecto) };
         combo.Hitboxes[0].combo = combo;
         combo.ColocandosePanel.SetActive(false);
+        var agarre = Con<GrabbingHitBox>("AgarreJugador", jug.transform, 1, 0);
+        agarre.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        agarre.combo = combo;
+        agarre.Objetivo = "Enemy";
+        agarre.gameObject.SetActive(false);
+
+        // The clips of the states the code plays (placeholder times): a punch switches the hitbox on for a
+        // moment and sets the cooldown; the first punch also opens the window for the second.
+        var caja = combo.Hitboxes[0].gameObject;
+        Animator.Clip Puño(string estado) => mov.anim.AddClip(estado, 0.35f).Event(0, "DarTiempoCorrutina", 0.4f).Active(0.1f, caja, true).Active(0.2f, caja, false);
+        foreach (var n in new[] { "0 AtaquePuño1", "0_1 AtaquePuño-1" })
+            Puño(n).Event(0, "DarNombreCombo", "2 AtaquePuño2").Event(0.15f, "MasCombos", 1).Event(0.3f, "MasCombos", 0);
+        foreach (var n in new[] { "2 AtaquePuño2", "1 Lateral1", "4 Upercut", "5 GanchoAire" }) Puño(n);
+        mov.anim.AddClip("G_Colin_Start_Grab", 0.4f).Active(0.1f, agarre.gameObject, true).Active(0.3f, agarre.gameObject, false);
+        mov.anim.AddClip("Colin_Item_Throw", 0.3f).Event(0.1f, "LANZAR_EL_ITEM");
+        mov.anim.AddClip("Colin_Grab_Item", 0.3f).Event(0, "VER_OBJETO", 1);
 
         var panelAgarre = Obj("HitPanelSkill", hud);
         panelAgarre.SetActive(false);
@@ -317,7 +339,7 @@ public static class Escenas
             e.tag = "Enemy";
             e.gameObject.AddComponent<Rigidbody2D>().freezeRotation = true;
             e.GetComponent<Rigidbody2D>().gravityScale = 4;
-            e.gameObject.AddComponent<BoxCollider2D>();
+            e.gameObject.AddComponent<BoxCollider2D>().sharedMaterial = sinFriccion;
             e.gameObject.AddComponent<AudioSource>();
             e.render = e.gameObject.AddComponent<SpriteRenderer>();
             e.anim = e.gameObject.AddComponent<Animator>();
@@ -338,7 +360,14 @@ public static class Escenas
             e.GolpeMuro = e.GoreSnd = new[] { AudioClip.Create("Golpe", 1, 1, 44100, false) };
             var golpe = Golpe("HitboxEnemigo", e.transform, "Player", 10, efecto);
             golpe.Enemigo = true;
-            golpe.transform.localPosition = new Vector3(-1, 0, 0);
+            // It attacks within 3 units, so its blow reaches that far.
+            golpe.transform.localPosition = new Vector3(-1.5f, 0, 0);
+            golpe.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
+            // The attack stops the chase while it plays; a hit that cuts it short lets the enemy move again.
+            e.gameObject.AddComponent<VidaEemigo>().AI = e;
+            e.anim.AddClip("Golpe1", 0.6f).Event(0, "Moverse", 0)
+                .Active(0.3f, golpe.gameObject, true).Active(0.45f, golpe.gameObject, false).Event(0.6f, "Moverse", 1);
+            e.anim.AddClip("Hit1", 0.3f).Event(0.3f, "Moverse", 1);
             fase.EnemigosDerrotar.Add(new Enemigo { ai = e });
         }
 
@@ -358,6 +387,20 @@ public static class Escenas
         item.Nombre = "Tubo";
         item.NombreIngles = "Pipe";
         item.Normal = item.Activado = item.ImagenSpr = new Sprite();
+        // What the pipe turns the player into: its clip ends in the transfur game over.
+        var forma = Con<EnemyAI>("Transfur", prefabs.transform);
+        forma.enabled = false;
+        forma.Player = jug.transform;
+        forma.HitPanelSkill = panelAgarre;
+        forma.anim = forma.gameObject.AddComponent<Animator>();
+        forma.anim.defaultState = "Transfur";
+        forma.anim.AddClip("Transfur", 1.5f).Event(1.5f, "Transfurmar");
+        forma.gameObject.AddComponent<VidaEemigo>().AI = forma;
+        item.TransfurOBJ = forma.gameObject;
+
+        var cura = Con<HPJugador>("Botiquin", fase.transform, 20, 0);
+        cura.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        cura.Efecto = Marcador("Curacion");
 
         var salida = Con<ContinuarFase>("Salida", fase.transform, 30, 0);
         salida.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;

@@ -211,6 +211,7 @@ public class FasesTests
         var enemigo = GameObject.Find("Enemigo2");
         enemigo.SetActive(false);
         enemigo.AddComponent<WaveEnemyHandler>();
+        enemigo.GetComponent<EnemyAI>().EsperaAntesPegar = 99; // they chase, but don't attack
         var sector = Apagado("Sector");
         var w = sector.AddComponent<WaveModeGameManager>();
         foreach (var f in typeof(WaveModeGameManager).GetFields())

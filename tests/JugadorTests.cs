@@ -62,38 +62,45 @@ public class JugadorTests
     public void GolpesYCombosDañanALosEnemigos()
     {
         Nivel();
+        // Typed as in the start program: the punch's clip switches the hitbox on; facing left it pushes left.
+        var e = E(1);
+        e.transform.position = new Vector3(-1.2f, 0, 0); Host.Frames(2);
+        MenuTests.E("LeftArrow+Z 1", "8");
+        Assert.Equal(60, e.Vida);
+        Assert.True(e.rb.velocity.x < -1);
+        Assert.Equal(10, M.DañoTotalHecho);
+        Assert.Equal(2, N("EfectoGolpe(Clone)")); // the hit and the blood
+        // Its cooldown holds the next attack; the first punch opens a window where Z chains the second.
+        Host.Frames(40);
+        void Junto() { e.transform.position = J.transform.position - new Vector3(1.2f, 0, 0); e.rb.velocity = Vector2.zero; }
+        Junto();
+        K(Z); Host.Frames(2);
         K(Z);
         Assert.Contains(A.currentState, new[] { "0 AtaquePuño1", "0_1 AtaquePuño-1" });
+        Host.Frames(4);
+        Assert.Equal(50, e.Vida);
+        Junto();
+        K(Z);
+        Assert.Equal("2 AtaquePuño2", A.currentState);
+        Host.Frames(10);
+        Assert.Equal(40, e.Vida);
+        Host.Frames(30);
         Input.Press(DownArrow); K(Z); Input.Release(DownArrow);
         Assert.Equal("4 Upercut", A.currentState);
+        Host.Frames(30);
         Input.Press(RightArrow); Host.Frames(2); K(Z); Input.Release(RightArrow);
         Assert.Equal("1 Lateral1", A.currentState);
+        Host.Frames(30);
         J.transform.position = new Vector3(0, 4, 0); Host.Frames(2);
         K(Z);
         Assert.Equal("5 GanchoAire", A.currentState);
-        Host.Frames(60);
-        // The clip sets the cooldown: Z does nothing until MasCombos opens the window.
-        C.DarTiempoCorrutina(0.5f); C.DarNombreCombo("2 AtaquePuño2");
-        K(Z);
-        Assert.Equal("5 GanchoAire", A.currentState);
-        C.MasCombos(1);
-        K(Z);
-        Assert.Equal("2 AtaquePuño2", A.currentState);
 
         Host.Frames(60);
-        var e = E(1);
-        e.transform.position = new Vector3(J.transform.position.x + 1.2f, 0, 0);
-        Host.Frames(2);
-        var caja = C.Hitboxes[0].gameObject;
-        caja.SetActive(true); Host.Frames(2);
-        Assert.Equal(60, e.Vida);
-        Assert.True(e.rb.velocity.x > 0);
-        Assert.Equal(10, M.DañoTotalHecho);
-        Assert.Equal(2, N("EfectoGolpe(Clone)")); // the hit and the blood
-        caja.SetActive(false);
+        e = E(2);
+        e.transform.position = new Vector3(J.transform.position.x + 1.2f, 0, 0); e.rb.velocity = Vector2.zero;
         e.Vida = 5;
         int cuota = Object.FindObjectOfType<NivelStartup>().MaximosDerrotar;
-        Host.Frames(2); caja.SetActive(true); Host.Frames(2);
+        Host.Frames(2); K(Z); Host.Frames(10);
         Assert.Equal(1, M.EnemigosDerrotados);
         Assert.Equal(cuota - 1, Object.FindObjectOfType<NivelStartup>().MaximosDerrotar);
         Host.Frames(280);
@@ -101,7 +108,7 @@ public class JugadorTests
         Host.Frames(30);
         Assert.False(e);
         int puntos = M.PuntajeActual;
-        E(2).MATAR();
+        E(1).MATAR();
         Assert.Equal(puntos + 5, M.PuntajeActual);
     }
 
@@ -128,16 +135,20 @@ public class JugadorTests
         J.transform.position = new Vector3(16, 0, 0); Host.Frames(30);
         Assert.Equal(180, e.transform.localRotation.eulerAngles.y);
         Assert.True(e.rb.velocity.x > 1);
-        // Within 3 units it waits EsperaAntesPegar (1 s), then attacks; the clip switches its hitbox on.
+        // Within 3 units it waits EsperaAntesPegar (1 s), then attacks: the clip stops it, switches its hitbox on
+        // for a moment and lets it move again.
         J.transform.position = Vector3.zero;
         e.transform.position = new Vector3(1.5f, 0, 0); e.rb.velocity = Vector2.zero;
         Host.Frames(40);
         Assert.DoesNotContain("Golpe1", e.anim.played);
-        Host.Frames(40);
+        Host.Frames(30);
         Assert.Contains("Golpe1", e.anim.played);
-        var caja = Hijo(e, "HitboxEnemigo");
-        caja.SetActive(true); Host.Frames(2);
+        Assert.False(e.Moverse);
+        Host.Frames(20);
         Assert.Equal(90, S.Actual);
+        // Still within 3 units when its clip ends, it attacks again.
+        Host.Frames(20);
+        Assert.Equal(2, e.anim.played.Count(n => n == "Golpe1"));
 
         E(2).Moverse = false; E(2).transform.position = new Vector3(12, 0, 0); E(2).rb.velocity = Vector2.zero;
         var zona = Pon<JumpAI>(12, 0, 6);
@@ -207,10 +218,12 @@ public class JugadorTests
     {
         Nivel();
         S.Actual = 80;
-        var hp = Pon<HPJugador>(0); hp.Efecto = new GameObject("Cura"); Host.Frames(2);
+        var hp = Object.FindObjectOfType<HPJugador>();
+        J.transform.position = hp.transform.position; Host.Frames(2);
         Assert.Equal(100, S.Actual);
         Assert.False(hp);
-        Assert.Equal(1, N("Cura(Clone)"));
+        Assert.Equal(1, N("Curacion(Clone)"));
+        J.transform.position = Vector3.zero; Host.Frames(2);
         // Full or dead, the pickup stays.
         var lleno = Pon<HPJugador>(0); Host.Frames(2);
         Assert.True(lleno);
@@ -243,16 +256,13 @@ public class JugadorTests
         Nivel();
         var e = E(1);
         e.transform.position = new Vector3(1.2f, 0, 0);
-        K(X);
-        Assert.Equal("G_Colin_Start_Grab", A.currentState);
-        var caja = Agarre(J, "Enemy");
-        caja.combo = C;
         // Traps can't be grabbed.
         e.EsUnaTrampa = true;
-        Pulso(caja.gameObject);
+        K(X); Host.Frames(30);
+        Assert.Equal("G_Colin_Start_Grab", A.currentState);
         Assert.Null(C.AI);
         e.EsUnaTrampa = false;
-        Pulso(caja.gameObject);
+        K(X); Host.Frames(20);
         Assert.Equal(e, C.AI);
         Assert.False(e.gameObject.activeSelf);
         Assert.False(J.enabled);
@@ -270,7 +280,7 @@ public class JugadorTests
         // Held to the end of the timer, it is let go on its own.
         Host.Frames(60);
         e.transform.position = new Vector3(1.2f, 0, 0);
-        Pulso(caja.gameObject);
+        K(X); Host.Frames(20);
         Assert.Equal(e, C.AI);
         Host.Frames(180);
         Assert.Null(C.AI);
@@ -319,7 +329,7 @@ public class JugadorTests
         Agarrar(e);
         Host.Frames(60);
         Assert.True(S.Actual < 0);
-        e.GetComponent<VidaEemigo>().DañarJugadorLatex(10);
+        Hijo(e, "Agarre").GetComponent<GrabbingHitBox>().GrabBoxHolder.DañarJugadorLatex(10);
         Assert.Equal("GrabbedDeath", e.anim.currentState);
         Host.Frame();
         Assert.True(M.KeyParaReset.activeSelf);
@@ -339,10 +349,6 @@ public class JugadorTests
     public void TransfurAlLlenarLaBarraDeColocarse()
     {
         Nivel();
-        var forma = new GameObject("Forma");
-        forma.transform.position = new Vector3(0, -100, 0);
-        Ayuda.Obj("Cuerpo", forma.transform).AddComponent<VidaEemigo>().AI = E(2);
-        Tubo.PuedeColocarse = true; Tubo.TransfurOBJ = forma;
         Equipar();
         Assert.Equal(Tubo, C.ObjetoItem);
         Input.Press(V); Host.Frames(20); Input.Release(V); Host.Frame();
@@ -352,11 +358,19 @@ public class JugadorTests
         Input.Press(V); Host.Frames(65);
         Assert.True(C.CONVERTIDO);
         Assert.False(C.enabled);
-        Assert.Equal("Cuerpo", S.Camara.player.name);
+        Assert.Equal("Transfur(Clone)", S.Camara.player.name);
         Assert.False(GameObject.Find("Salida"));
         Assert.All(Object.FindObjectsOfType<EnemyAI>(), e => Assert.True(e.PLAYERCONVERTIDO));
         Host.Frames(10);
         Assert.True(E(1).rb.velocity.x > 2);
+        // The form's clip ends in the game over, and holding Z restarts the level.
+        Input.Release(V); Host.Frames(90);
+        Assert.Equal(0, S.Actual);
+        Assert.True(M.KeyParaReset.activeSelf);
+        Input.Press(Z); Host.Frames(70); Input.Release(Z);
+        Host.Frames(360);
+        Assert.Equal(100, S.Actual);
+        Assert.Equal(1, M.ReiniciosTotales);
     }
 
     [Fact]
@@ -394,21 +408,29 @@ public class JugadorTests
         Host.Frames(60);
 
         Equipar(); Host.Frames(40);
+        Assert.True(C.ObjetoView.activeSelf);
+        var e = E(1);
+        e.transform.position = J.transform.position + new Vector3(J.Volteo ? -4 : 4, 0, 0);
+        Tubo.PuedeClavarse = true;
+        Random.InitState(1);
         Input.Press(KeyCode.F); Host.Frames(30); Input.Release(KeyCode.F); Host.Frame();
         Assert.Equal("Colin_Item_Throw", A.currentState);
         float carga = C.CargaFuerzaItem.value;
         Assert.InRange(carga, 7, 8);
-        var e = E(1);
-        e.transform.position = J.transform.position + new Vector3(J.Volteo ? -4 : 4, 0, 0);
-        Tubo.PuedeClavarse = true;
-        Random.InitState(3);
-        C.LANZAR_EL_ITEM();
+        // The clip lets it go.
+        Host.Frames(10);
         Assert.Equal(1, M.ObjetosLanzados);
         Assert.Equal(carga, Tubo.hitBox.daño);
+        Assert.False(C.Lanzando);
         Host.Frames(20);
         // The charge as damage, then (with this seed) a gore kill for the rest of its life.
-        Assert.Equal(70 + carga, M.DañoTotalHecho);
+        Assert.Equal(70, M.DañoTotalHecho);
         Assert.True(e.GoreKill);
+        // Friction brings it to rest, and it can be picked up again.
+        Host.Frames(420);
+        Assert.False(Tubo.Lanzado);
+        Equipar();
+        Assert.Equal(Tubo, C.ObjetoItem);
     }
 
     [Fact]

@@ -29,6 +29,7 @@ namespace UnityEngine
             frame++; Input.Begin();
             Time.unscaledDeltaTime = dt; rt += dt;
             float sdt = dt * Time.timeScale; t += sdt;
+            Starts();
             while (fixedT + Time.fixedStep <= t + 1e-6)
             {
                 fixedT += Time.fixedStep; Time.deltaTime = Time.fixedStep;
@@ -36,16 +37,13 @@ namespace UnityEngine
                 Physics2D.Simulate(Time.fixedStep);
             }
             Time.deltaTime = sdt;
-            for (int i = 0; i < mbs.Count; i++)
-            {
-                var m = mbs[i];
-                if (!m.started && m.en && m.go.activeInHierarchy) { m.started = true; Call(m, "Start"); }
-            }
+            Starts();
             Pass("Update");
             foreach (var c in cos.ToArray()) if (!c.done && Ready(c)) Step(c);
             cos.RemoveAll(c => c.done);
             foreach (var i in invokes.ToArray())
                 if (i.at <= t + 1e-5) { invokes.Remove(i); if (!i.m.destroyed) Call(i.m, i.n); }
+            foreach (var a in Live<Animator>().ToArray()) if (a.en && !a.destroyed && a.go.activeInHierarchy) a.Advance(sdt);
             Pass("LateUpdate");
             foreach (var d in dead.ToArray()) if (d.at <= t + 1e-5) { dead.Remove(d); Kill(d.o); }
             if (load >= 0)
@@ -64,6 +62,16 @@ namespace UnityEngine
             t = rt = fixedT = 0; frame = 0; load = -1; Host.scene = scene; QuitRequested = false;
             Time.timeScale = 1; Time.deltaTime = Time.unscaledDeltaTime = 0; Input.Clear();
             Screen.SetResolution(1920, 1080, true);
+        }
+
+        // Start of the behaviours that became active, before their first FixedUpdate or Update.
+        static void Starts()
+        {
+            for (int i = 0; i < mbs.Count; i++)
+            {
+                var m = mbs[i];
+                if (!m.started && m.en && m.go.activeInHierarchy) { m.started = true; Call(m, "Start"); }
+            }
         }
 
         static void Pass(string n)
@@ -113,6 +121,7 @@ namespace UnityEngine
         {
             foreach (var c in g.comps.ToArray())
                 if (c is MonoBehaviour m) { if (!on) StopCos(m); else if (g.activeInHierarchy) Wake(m); }
+                else if (c is Animator a && !on) a.Leave();
             foreach (var ch in g.transform.children.ToArray()) if (ch.go.self) Activate(ch.go, on);
         }
         internal static void Kill(Object o)

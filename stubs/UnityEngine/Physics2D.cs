@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics (Physics2D, Rigidbody2D, colliders, collision data). Not Unity's code: a plain
-// model written from the callers in src/: axis-aligned boxes and circles scaled by the object, no rotation.
+// model written from the callers in src/: axis-aligned boxes and circles scaled by the object, no rotation,
+// contact friction.
 using System;
 using System.Collections.Generic;
 using static System.MathF;
@@ -32,6 +33,9 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
+        /// <summary>Scene data: null is Unity's default material (friction 0.4).</summary>
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+        internal float friction => sharedMaterial?.friction ?? 0.4f;
         public Rigidbody2D attachedRigidbody
         {
             get
@@ -52,6 +56,8 @@ namespace UnityEngine
             return r;
         }
     }
+
+    public class PhysicsMaterial2D : Object { public float friction = 0.4f; }
 
     public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = new Vector2(1, 1); }
     public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }
@@ -191,7 +197,12 @@ namespace UnityEngine
                         if (d <= 0) continue;
                         t.position += new Vector3(n.x * d, n.y * d, 0);
                         float vn = v.x * n.x + v.y * n.y;
-                        if (vn < 0) v = new Vector2(v.x - n.x * vn, v.y - n.y * vn);
+                        if (vn >= 0) continue;
+                        v = new Vector2(v.x - n.x * vn, v.y - n.y * vn);
+                        // Friction (the two colliders' mixed as Box2D does) takes up to its share of the speed stopped
+                        // into the contact off the speed along it.
+                        float vt = v.x * n.y - v.y * n.x, f = Min(Abs(vt), -vn * Sqrt(c.friction * s.friction)) * Sign(vt);
+                        v = new Vector2(v.x - n.y * f, v.y + n.x * f);
                     }
                 }
                 rb.velocity = v;
