@@ -16,7 +16,12 @@ namespace TMPro
 
         int val;
         public List<OptionData> options = new List<OptionData>();
-        public int value { get => val; set => val = Math.Max(0, Math.Min(value, options.Count - 1)); }
+        public UnityEngine.Events.UnityEvent<int> onValueChanged = new UnityEngine.Events.UnityEvent<int>();
+        public int value
+        {
+            get => val;
+            set { int v = Math.Max(0, Math.Min(value, options.Count - 1)); if (v != val) { val = v; onValueChanged.Invoke(v); } }
+        }
         public void ClearOptions() { options.Clear(); val = 0; }
         public void AddOptions(List<string> list) { foreach (var s in list) options.Add(new OptionData(s)); }
         public void RefreshShownValue() { }
