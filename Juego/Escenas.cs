@@ -122,12 +122,22 @@ public static class Escenas
         var opciones = Obj("Opciones", hud).transform;
         m.EfectosVisuales = Con<Toggle>("EfectosVisuales", opciones);
         m.Particulas = Con<Toggle>("Particulas", opciones);
+        m.EfectosVisuales.isOn = m.Particulas.isOn = true;
         m.SFX = Barra("SFX", opciones);
         m.Musica = Barra("Musica", opciones);
+        // Full volume; the minimum stays above 0, as NIVEL_MUSICA asks.
+        m.SFX.minValue = m.Musica.minValue = 0.0001f;
+        m.SFX.value = m.Musica.value = 1;
         m.PantallaCompleta = Con<Toggle>("PantallaCompleta", opciones);
         m.ResolucionDrop = Con<TMP_Dropdown>("Resolucion", opciones);
         m.GoreTipoDrop = Con<TMP_Dropdown>("Gore", opciones);
         m.GoreTipoDrop.AddOptions(new List<string> { "Normal", "BRUTAL" });
+        // Listeners go on after the values above, so no handler runs before GameManager.Start.
+        m.Musica.onValueChanged.AddListener(m.NIVEL_MUSICA);
+        m.SFX.onValueChanged.AddListener(m.NIVEL_SFX);
+        m.PantallaCompleta.onValueChanged.AddListener(m.FullScreen);
+        m.ResolucionDrop.onValueChanged.AddListener(m.SetResolusion);
+        m.GoreTipoDrop.onValueChanged.AddListener(m.DAR_TIPO_DE_GORE);
 
         var pausa = Obj("Pausa", hud);
         m.PausaPanel = pausa;
@@ -180,8 +190,9 @@ public static class Escenas
         sistema.Continuar = Boton("Continuar", menu.transform, sistema.Cargar_La_Escena_Anterior);
         sistema.Continuar.interactable = false;
         var nuevo = Boton("NuevoJuego", menu.transform, m.Empezar_DE_NUEVO, () => sistema.CargarEscena(1));
+        var opciones = Boton("Opciones", menu.transform);
         var salir = Boton("Salir", menu.transform, m.SalirDelJuego);
-        Botones("BotonesMenu", menu.transform, MenuSelectionButtons.Dir.Vertical, nuevo, sistema.Continuar, salir);
+        var lerpMenu = Crecer(Botones("BotonesMenu", menu.transform, MenuSelectionButtons.Dir.Vertical, nuevo, sistema.Continuar, opciones, salir));
         menu.SetActive(false);
 
         Traducir(trad, titulo, "Elige tu idioma", "Choose your language");
@@ -190,8 +201,63 @@ public static class Escenas
         Traducir(trad, lineas[2], "Z golpea, X usa.", "Z hits, X uses.");
         Traducir(trad, TextoDe(nuevo), "Nuevo juego", "New game");
         Traducir(trad, TextoDe(sistema.Continuar), "Continuar", "Continue");
+        Traducir(trad, TextoDe(opciones), "Opciones", "Options");
         Traducir(trad, TextoDe(salir), "Salir", "Quit");
+        PanelOpciones(m, trad, opciones, menu, lerpMenu);
         Terminar();
+    }
+
+    /// <summary>
+    /// A menu that grows back from scale 0 when shown: MenuSelectionButtons ignores keys under 0.1,
+    /// so the Space that showed it does not also press one of its entries in the same frame.
+    /// </summary>
+    static LerpPos_Rot_Scl Crecer(MenuSelectionButtons botones)
+    {
+        var l = botones.gameObject.AddComponent<LerpPos_Rot_Scl>();
+        l.TranslatePosition = false;
+        l.Scale = true;
+        l.Scal_End = Vector3.one;
+        return l;
+    }
+
+    /// <summary>
+    /// Scene 0's options panel, opened by abrir in place of the main menu. The sliders and the gore
+    /// dropdown are moved by an OpcionesExtraMobibles until X or Z; Back saves and shows the menu.
+    /// </summary>
+    static void PanelOpciones(GameManager m, Traductor trad, Button abrir, GameObject menu, LerpPos_Rot_Scl lerpMenu)
+    {
+        var panel = Obj("PanelOpciones");
+        var flechas = Texto("Flechas", panel.transform, "< >").gameObject;
+        flechas.SetActive(false);
+        OpcionesExtraMobibles Mover(Slider sld, TMP_Dropdown drop)
+        {
+            var o = Con<OpcionesExtraMobibles>("Mover", panel.transform);
+            o.sld = sld;
+            o.drop = drop;
+            o.MoviblOBJ = flechas;
+            return o;
+        }
+        var musica = Mover(m.Musica, null);
+        var sfx = Mover(m.SFX, null);
+        var gore = Mover(null, m.GoreTipoDrop);
+        Button Entrada(string español, string ingles, params UnityEngine.Events.UnityAction[] alPulsar)
+        {
+            var b = Boton(español, panel.transform, alPulsar);
+            Traducir(trad, TextoDe(b), español, ingles);
+            return b;
+        }
+        var botones = Botones("BotonesOpciones", panel.transform, MenuSelectionButtons.Dir.Vertical,
+            Entrada("Efectos visuales", "Visual effects", () => m.CambiarValorToggle(m.EfectosVisuales)),
+            Entrada("Particulas", "Particles", () => m.CambiarValorToggle(m.Particulas)),
+            Entrada("Pantalla completa", "Full screen", () => m.CambiarValorToggle(m.PantallaCompleta)),
+            Entrada("Musica", "Music", () => musica.Usar_Scrip(true)),
+            Entrada("Efectos de sonido", "Sound effects", () => sfx.Usar_Scrip(true)),
+            Entrada("Gore", "Gore", () => gore.Usar_Scrip(true)),
+            Entrada("Volver", "Back", m.Guardar_Opciones, () => panel.SetActive(false), () => menu.SetActive(true), lerpMenu.Rescalar_a_0));
+        musica.S = sfx.S = gore.S = botones;
+        var lerp = Crecer(botones);
+        abrir.onClick.AddListener(() => { menu.SetActive(false); panel.SetActive(true); lerp.Rescalar_a_0(); });
+        panel.SetActive(false);
     }
 
     static TextMeshProUGUI TextoDe(Button b)

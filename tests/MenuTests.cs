@@ -80,12 +80,12 @@ public class MenuTests
         Assert.True(b[0].animator.GetBool("Normal"));
         E("S 1");
         Assert.True(b[2].animator.GetBool("Highlighted"));
-        E("DownArrow 1");
+        E("DownArrow 1", "DownArrow 1");
         Assert.Equal(0, GameObject.Find("BotonesMenu").GetComponent<MenuSelectionButtons>().Curr);
-        b[2].interactable = false;
+        b[3].interactable = false;
         E("W 1", "Space 1");
         Assert.False(Host.QuitRequested);
-        b[2].interactable = true;
+        b[3].interactable = true;
         E("Space 1");
         Assert.True(Host.QuitRequested);
 
@@ -158,7 +158,7 @@ public class MenuTests
         E("RightArrow 1", "Space 1");
 
         var m = Menu(false);
-        Assert.True(m.YaEscogiIdioma);
+        Assert.True(m.YaEscogiIdioma && m.EfectosVisuales.isOn && Screen.fullScreen);
         Assert.Equal(Idioma.Ingles, m.IdiomaActual);
         Assert.False(GameObject.Find("Idioma"));
         Assert.True(GameObject.Find("Introduccion"));

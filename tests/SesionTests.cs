@@ -37,17 +37,12 @@ public class SesionTests
         m.Dar_Hardore(false);
         Assert.False(m.ModoHardcore || m.ControlDelJuego.Hardcore || m.ObjetosHardcore[0].activeSelf);
         m.EfectosVisuales.isOn = m.Particulas.isOn = false;
-        m.SFX.value = 0.3f;
+        m.SFX.value = 0.1f;
         m.Musica.value = 0.5f;
-        m.NIVEL_MUSICA(0.5f);
         m.DAR_TIPO_DE_GORE(1);
         m.PantallaCompleta.isOn = false;
-        m.FullScreen(false);
         m.ResolucionDrop.value = 1;
-        m.SetResolusion(1);
         E("1");
-        Assert.True(m.ControlDelJuego.mus.GetFloat("Musica", out float db));
-        Assert.Equal(-6.02f, db, 0.01f);
         Assert.Equal(m.SinParticulas.value, Camera.main.cullingMask);
         m.Guardar_Opciones();
         Assert.True(File.Exists(Ayuda.Datos + "ChangedParodia.Teff"));
@@ -56,8 +51,10 @@ public class SesionTests
         m = Menu(false);
         Assert.Equal(Gore.BRUTAL, m.TipoDeGore);
         Assert.Equal(1, m.GoreTipoDrop.value);
-        Assert.Equal(0.3f, m.SFX.value);
+        Assert.Equal(0.1f, m.SFX.value);
         Assert.Equal(0.5f, m.Musica.value);
+        Assert.True(m.ControlDelJuego.mus.GetFloat("Musica", out float db) & m.ControlDelJuego._sfX.GetFloat("SFX", out float sfx));
+        Assert.Equal((-6.02f, -20f), ((float)System.Math.Round(db, 2), sfx));
         Assert.False(m.EfectosVisuales.isOn || m.Particulas.isOn || m.PantallaCompleta.isOn || Screen.fullScreen);
         Assert.Equal((1, 1366), (m.ResolucionDrop.value, Screen.width));
         Assert.False(m.ModoHardcore);
@@ -95,32 +92,23 @@ public class SesionTests
     }
 
     [Fact]
-    public void OpcionesExtraMobiblesMueveConFlechasYDevuelveElControl()
+    public void ElPanelDeOpcionesSeManejaConTeclasYVolverGuarda()
     {
         var m = Menu();
-        var o = Ayuda.Obj("Mover").AddComponent<OpcionesExtraMobibles>();
-        o.sld = m.SFX;
-        o.S = Object.FindObjectOfType<MenuSelectionButtons>();
-        o.MoviblOBJ = Ayuda.Obj("Flechas");
-        E("1");
-        o.Usar_Scrip(true);
-        E("RightArrow 30");
-        Assert.InRange(m.SFX.value, 0.11f, 0.15f);
-        Assert.False(m.enabled || o.S.enabled);
-        E("X 1");
-        Assert.True(m.enabled && o.S.enabled);
-        Assert.False(o.Usar || o.MoviblOBJ.activeSelf);
-
-        o.sld = null;
-        o.drop = m.ResolucionDrop;
-        m.ResolucionDrop.value = 1;
-        o.Usar_Scrip(true);
-        E("RightArrow 1");
-        Assert.Equal(2, m.ResolucionDrop.value);
-        E("DownArrow 1", "LeftArrow 1", "DownArrow 1");
-        Assert.Equal(0, m.ResolucionDrop.value);
-        E("Z 1");
-        Assert.True(m.enabled && !o.Usar);
+        E("Space 1", "150", "DownArrow 1", "DownArrow 1", "Space 5");
+        var s = GameObject.Find("BotonesOpciones").GetComponent<MenuSelectionButtons>();
+        Assert.True(m.EfectosVisuales.isOn && !GameObject.Find("MenuPrincipal"));
+        E("Space 1", "DownArrow 1", "DownArrow 1", "Space 1", "DownArrow 1", "Space 1", "LeftArrow 30");
+        Assert.InRange(m.Musica.value, 0.85f, 0.89f);
+        Assert.False(m.enabled || s.enabled || m.EfectosVisuales.isOn || Screen.fullScreen);
+        E("X 1", "DownArrow 1", "DownArrow 1", "Space 1", "RightArrow 1", "Z 1");
+        Assert.True(m.enabled && s.enabled && m.TipoDeGore == Gore.BRUTAL);
+        E("DownArrow 1", "Space 1");
+        Assert.Equal((false, 1), (SaveSystem.CargarOpciones().EfV, SaveSystem.CargarOpciones().Gore));
+        Assert.True(GameObject.Find("MenuPrincipal") && !GameObject.Find("PanelOpciones"));
+        // Opened again, the Space that opens it does not press Back, where the cursor stayed.
+        E("5", "Space 5");
+        Assert.True(GameObject.Find("PanelOpciones"));
     }
 
     [Fact]
