@@ -780,6 +780,7 @@ public class GameManager : MonoBehaviour
             Musica.value = data.Mus;
             DAR_TIPO_DE_GORE(data.Gore);
             PuntajeActual = data.Puntaje;
+            Puntaje.text = PuntajeActual.ToString("000000");
 
             Debug.Log("<color=blue> " + data.res + "</color>");
 

@@ -119,11 +119,12 @@ public class SavePlayerOptions
                     UltimaEscena = player.UltimaEscena;
                 }
                    
-                // A new game clears stage, score and Hardcore, overriding whatever was copied
-                // above.
+                // A new game clears stage, scene, score and Hardcore, overriding whatever was
+                // copied above.
                 if (NuevoJuego)
                 {
                     UltimaFase = 0;
+                    UltimaEscena = 0;
                     Puntaje = 0;
                     Hardcore = false;
                 }else

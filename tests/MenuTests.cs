@@ -115,7 +115,7 @@ public class MenuTests
         m.Actual = 2;
         m.PuntajeActual = 42;
         m.Guardar_Fases();
-        Menu(false);
+        Assert.Equal("000042", Menu(false).Puntaje.text);
         E("130");
         var sistema = Object.FindObjectOfType<MenuSistema>();
         Assert.True(sistema.Continuar.interactable);

@@ -67,14 +67,21 @@ public class SesionTests
     public void EmpezarDeNuevoGuardaEstadisticasYFaseEnCero()
     {
         var m = Menu();
+        m.YaEscogiIdioma = true;
+        m.EscenaActual = 4;
+        m.Actual = 2;
+        m.Guardar_Fases();
+        m = Menu(false);
         m.EnemigosDerrotados = 4;
         m.CamarasDestruidas = 2;
         m.PuntajeActual = 9;
-        m.ControlDelJuego.UltimaFase = 2;
         m.ControlDelJuego.Hardcore = true;
         m.Empezar_DE_NUEVO();
         var d = SaveSystem.CargarOpciones();
         Assert.Equal((0, 0, 0, 0, false), (d.EnemigosDerrotados, d.CamarasDestruidas, d.UltimaFase, d.Puntaje, d.Hardcore));
+        Menu(false);
+        E("130");
+        Assert.False(Object.FindObjectOfType<MenuSistema>().Continuar.interactable);
     }
 
     [Fact]
