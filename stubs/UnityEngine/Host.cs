@@ -121,7 +121,6 @@ namespace UnityEngine
         {
             foreach (var c in g.comps.ToArray())
                 if (c is MonoBehaviour m) { if (!on) StopCos(m); else if (g.activeInHierarchy) Wake(m); }
-                else if (c is Animator a && !on) a.Leave();
             foreach (var ch in g.transform.children.ToArray()) if (ch.go.self) Activate(ch.go, on);
         }
         internal static void Kill(Object o)

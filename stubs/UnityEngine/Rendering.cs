@@ -18,7 +18,7 @@ namespace UnityEngine
         /// <summary>Stand-in only: every state given to Play, in order.</summary>
         public List<string> played = new List<string>();
         /// <summary>Host control: the placeholder clips of the states, and the state the controller enters first.</summary>
-        public List<Clip> clips = new List<Clip>();
+        internal List<Clip> clips = new List<Clip>();
         public string defaultState { get; set; }
         Clip clip;
         float time;
@@ -35,7 +35,7 @@ namespace UnityEngine
             clip = clips.Find(c => c.state == stateName); time = 0;
         }
         // Leaving a clip puts the objects it switches as its end leaves them (Unity's write defaults).
-        internal void Leave()
+        void Leave()
         {
             var c = clip; clip = null;
             if (c != null) foreach (var k in c.keys) if (k.obj != null) k.obj.SetActive(k.on);
