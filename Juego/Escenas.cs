@@ -426,9 +426,7 @@ public static class Escenas
             e.GolpeMuro = e.GoreSnd = new[] { AudioClip.Create("Golpe", 1, 1, 44100, false) };
             var golpe = Golpe("HitboxEnemigo", e.transform, "Player", 10, efecto);
             golpe.Enemigo = true;
-            // It attacks within 3 units, so its blow reaches that far.
-            golpe.transform.localPosition = new Vector3(-1.5f, 0, 0);
-            golpe.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
+            golpe.transform.localPosition = new Vector3(-1, 0, 0);
             // The attack stops the chase while it plays; a hit that cuts it short lets the enemy move again.
             e.gameObject.AddComponent<VidaEemigo>().AI = e;
             e.anim.AddClip("Golpe1", 0.6f).Event(0, "Moverse", 0)
