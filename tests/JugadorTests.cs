@@ -423,7 +423,7 @@ public class JugadorTests
         Assert.Equal(carga, Tubo.hitBox.daño);
         Assert.False(C.Lanzando);
         Host.Frames(20);
-        // The charge as damage, then (with this seed) a gore kill for the rest of its life.
+        // The charge as damage, then (with this seed) a gore kill for the rest of its life: 70 in all.
         Assert.Equal(70, M.DañoTotalHecho);
         Assert.True(e.GoreKill);
         // Friction brings it to rest, and it can be picked up again.
