@@ -30,6 +30,7 @@ public class AleatorizarAtaqueConjunto : MonoBehaviour
             {
                 AtqJefe.ESCOGER_OTRO_ATAQUE(3.5f);
                 Destroy(gameObject);
+                return;
             }
 
             for (int i = 0; i < tramps.Length; i++)

@@ -92,6 +92,7 @@ public class ContinuarFase : MonoBehaviour
                         }
                         else
                         {
+                            Usable = false;
                             StartCoroutine(EsperarParaReusar());
                             // Cleared so the prompt hides until the player enters again.
                             EnTrigger = false;
@@ -127,6 +128,7 @@ public class ContinuarFase : MonoBehaviour
                     }
                     else
                     {
+                        Usable = false;
                         StartCoroutine(EsperarParaReusar());
                         EnTrigger = false;
                     }

@@ -25,6 +25,7 @@ public class ControlJuego : MonoBehaviour
     public int PuroMolesto;
     public int UltimaFase;
     public int UltimaEscena;
+    public int Puntaje;
     public int EnemigosDerrotados;
     public int ReiniciosTotales;
     public int ArmasDeManoRotas;
@@ -47,6 +48,7 @@ public class ControlJuego : MonoBehaviour
             PuroMolesto = data.PuroMolesto;
             UltimaFase = data.UltimaFase;
             UltimaEscena = data.UltimaEscena;
+            Puntaje = data.Puntaje;
             EnemigosDerrotados = data.EnemigosDerrotados;
             ReiniciosTotales = data.ReiniciosTotales;
             ArmasDeManoRotas = data.ArmasDeManoRotas;

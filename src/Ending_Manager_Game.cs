@@ -162,7 +162,7 @@ public class Ending_Manager_Game : MonoBehaviour
                 this.enabled = false;
                 return;
             }
-            else if(manager.EnemigosDerrotados!=0 && manager.CamarasDestruidas < 20) //Neutro
+            else if(manager.EnemigosDerrotados!=0 && (manager.CamarasDestruidas < 20 || manager.EnemigosDerrotados < 30)) //Neutro
             {
                 Debug.Log("neutral");
                 GradientImg.color = NeutralColor;

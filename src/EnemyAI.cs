@@ -25,7 +25,7 @@ public class EnemyAI : MonoBehaviour
 		}
 		this.rb = base.GetComponent<Rigidbody2D>();
 		// Keeps the inspector's attack delay so FixedUpdate can reset EsperaAntesPegar to it each
-		// time the enemy has to chase again.
+		// time the enemy has to chase again or attacks.
 		this.ORAntesPegar = this.EsperaAntesPegar;
 		// Hides the skill hit panel only for enemies outside a wave handler.
 		bool flag2 = !this.h;
@@ -140,14 +140,14 @@ public class EnemyAI : MonoBehaviour
 		if (flag)
 		{
 			this.SangreDead.SetActive(true);
-			// Removes every entry with this ID. RemoveAt inside a rising index skips the entry
-			// right after a removed one, so an adjacent duplicate ID stays.
+			// Removes every entry with this ID; the index steps back after each removal, so an
+			// adjacent duplicate ID is checked too.
 			for (int i = 0; i < nivelStartup.EnemigosDerrotar.Count; i++)
 			{
 				bool flag2 = nivelStartup.EnemigosDerrotar[i].ID == this.ID;
 				if (flag2)
 				{
-					nivelStartup.EnemigosDerrotar.RemoveAt(i);
+					nivelStartup.EnemigosDerrotar.RemoveAt(i--);
 				}
 			}
 			nivelStartup.MaximosDerrotar--;
@@ -245,7 +245,7 @@ public class EnemyAI : MonoBehaviour
 						bool flag14 = nivelStartup.EnemigosDerrotar[i].ID == this.ID;
 						if (flag14)
 						{
-							nivelStartup.EnemigosDerrotar.RemoveAt(i);
+							nivelStartup.EnemigosDerrotar.RemoveAt(i--);
 							// Unlike MATAR, a kill through damage also lowers TotalCount for each
 							// matching entry.
 							nivelStartup.TotalCount--;
@@ -288,9 +288,8 @@ public class EnemyAI : MonoBehaviour
 				}
 				bool flag19 = UnityEngine.Random.Range(0, 3) > 1;
 				// A gore kill, armed by GORE_KILL, swaps the body for a gore prefab, shakes the
-				// camera, splashes the screen when the player is within 8 units, then ends the
-				// method early, so nothing below runs: no sorting change, no EnemigosDerrotados
-				// count and Dead stays false.
+				// camera, splashes the screen when the player is within 8 units, counts the kill
+				// and marks it Dead, then ends the method early, so nothing below runs.
 				bool flag20 = this.GoreKill && !this.EsUnaTrampa && !this.EsUnObstaculo && this.GORISTICKILL.Length != 0;
 				if (flag20)
 				{
@@ -307,6 +306,8 @@ public class EnemyAI : MonoBehaviour
 						UnityEngine.Object.FindObjectOfType<BloodOverlay>().Añadir_Sangre_Overlay(UnityEngine.Random.Range(2, 5), this.ColorSangre, this.ColorSangreOUTLINE);
 					}
 					UnityEngine.Object.Destroy(base.gameObject);
+					this.manager.EnemigosDerrotados++;
+					this.Dead = true;
 					return;
 				}
 				// Otherwise one kill in three (Range(0, 3) equal to 2) shows a custom death on the
@@ -556,8 +557,8 @@ public class EnemyAI : MonoBehaviour
 						if (!flag8)
 						{
 							// Outside 3 units the enemy chases and turns to face the player, and
-							// the attack delay starts again; inside 3 units the delay counts down
-							// and then an attack plays.
+							// the attack delay starts again; inside 3 units the delay counts down,
+							// then an attack plays and the delay starts again.
 							bool flag9 = Vector2.Distance(base.transform.localPosition, this.Player.localPosition) > 3f;
 							if (flag9)
 							{
@@ -598,6 +599,7 @@ public class EnemyAI : MonoBehaviour
 										{
 											base.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 										}
+										this.EsperaAntesPegar = this.ORAntesPegar;
 										// Half the attacks play Golpe1; the other half pick an
 										// extra attack, or Golpe1 when none are set.
 										bool flag15 = UnityEngine.Random.Range(0, 2) > 0;

@@ -104,6 +104,8 @@ public class GaleriaInspeccion : MonoBehaviour
                 combo.TiempoRecorte = 0.4f;
                 InstruccionActivar.SetActive(true);
                 EscogerTransfur = false;
+                // Stops a pending WaitSelec, so the closed panel is not made ready.
+                StopAllCoroutines();
                 Seleccionar = false;
             }
         }

@@ -264,9 +264,9 @@ public class GameManager : MonoBehaviour
         }
 
 
-        // A reload needs a covered screen, a dead player and alpha above 0.97; with rate 0.8 the
-        // alpha climbs from 0 to 0.97 in roughly 4.4 seconds.
-        if (Cubrir && PlayerHP.Actual <= 0 && PanelNegro.alpha > 0.97f)
+        // A reload needs a covered screen and alpha above 0.97; with rate 0.8 the alpha climbs from
+        // 0 to 0.97 in roughly 4.4 seconds.
+        if (Cubrir && PanelNegro.alpha > 0.97f)
         {
 
 
@@ -420,7 +420,7 @@ public class GameManager : MonoBehaviour
                     KeyParaReset.SetActive(false);
                     Reseteando.SetActive(false);
                     // Setting Cubrir starts the fade; the actual reload waits in the check above
-                    // for the player to be dead as well.
+                    // for the screen to be covered.
                     Cubrir = true;
 
                     ResetearElJuegoTecla = false;
@@ -495,7 +495,11 @@ public class GameManager : MonoBehaviour
 
         yield return new WaitForSeconds(1f);
 
+        int escena = EscenaActual;
         ContiuarConLaSiguienteFase();
+        // Past the last phase the next scene is loading: the panel stays covered and the player
+        // frozen until it replaces this one.
+        if (EscenaActual != escena) yield break;
 
         yield return new WaitForSeconds(1f);
         CubrirFase = false;
@@ -555,8 +559,8 @@ public class GameManager : MonoBehaviour
 
         listenFinal.enabled = true;
         AlphaHud.alpha = 0;
-        // A freshly created enumerator is passed here, so it does not match any running
-        // ContinuarFase.
+        // A freshly created enumerator is passed here, so it matches no running ContinuarFase;
+        // that one ends itself when it sees the scene change.
         StopCoroutine(ContinuarFase());
         CubrirFase = true;
         Guardar_Fases();

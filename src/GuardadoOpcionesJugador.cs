@@ -149,6 +149,7 @@ public class SavePlayerOptions
             PuroMolesto = player.PuroMolesto;
             UltimaFase = player.UltimaFase;
             UltimaEscena = player.UltimaEscena;
+            Puntaje = player.Puntaje;
         }
     }
 }
@@ -289,6 +290,7 @@ public static class SaveSystem
         BinaryFormatter formatter = new BinaryFormatter();
         string path = Application.persistentDataPath + "" + "24HPLAC-Options.datasave";
         FileStream stream = new FileStream(path, FileMode.Create);
+        stream.Close();
     }
     public static SavePlayerOptions LoadPlayerOptions()
     {

@@ -68,14 +68,15 @@ public class HittSkill : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Once the player object is active again, the grab is over and the camera is returned to
-        // the player.
+        // Once the player object is active again, the grab is over, the camera is returned to the
+        // player and nothing else runs this frame.
         if (Jugador.activeSelf)
         {
             Camara.posOffset.z = ValorOriginalZ;
             Camara.player = Jugador.gameObject;
 
             TerminarAgarre();
+            return;
         }
 
         // After the player's health reaches zero nothing more updates, so the bar and the slider

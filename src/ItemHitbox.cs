@@ -103,12 +103,15 @@ public class ItemHitbox : MonoBehaviour
                         {
                             FindObjectOfType<BloodOverlay>().Añadir_Sangre_Overlay(Random.Range(1, 3), Hd.ColorSangre, Hd.ColorSangreOUTLINE);
                         }
-                        gore.enabled = true;
-                        gore.color = Hd.ColorSangre;
-                        // goreNew keeps the blood colour at zero alpha so the fade in Update lerps
-                        // only transparency.
-                        goreNew = gore.color;
-                        goreNew.a = 0;
+                        if (gore != null)
+                        {
+                            gore.enabled = true;
+                            gore.color = Hd.ColorSangre;
+                            // goreNew keeps the blood colour at zero alpha so the fade in Update
+                            // lerps only transparency.
+                            goreNew = gore.color;
+                            goreNew.a = 0;
+                        }
                         return;
                     }
                     else if (gore != null)

@@ -117,8 +117,8 @@ public class JefeAI : MonoBehaviour
             }
             Bajo = true;
         }
-        // Not guarded by Ded, so a hit below zero replays the death setup.
-        if (VidaActual <= 0)
+        // Ded makes the death setup run once; later hits leave the death sequence alone.
+        if (VidaActual <= 0 && !Ded)
         {
             anim.speed = 1;
             anim.SetBool("Ded",true);

@@ -64,10 +64,14 @@ public class JumpTriggerWater : MonoBehaviour
     void OnTriggerExit2D(Collider2D col)
     {
         Debug.Log("volo");
+        if (!col.tag.Equals("Player"))
+        {
+            return;
+        }
         if (rb != null)
         {
-            // Any object leaving the trigger launches the stored player upwards at 30, then clears
-            // the state.
+            // The player leaving the trigger is launched upwards at 30, then the state is
+            // cleared.
             rb.velocity = new Vector2(rb.velocity.x,30);
         }
         rb = null;

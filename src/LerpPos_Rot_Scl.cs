@@ -86,9 +86,9 @@ public class LerpPos_Rot_Scl : MonoBehaviour {
         {
             Vector3 tempPos = Vector3.zero;
 
-            // The offset is added to the position each frame and never removed, so the position
-            // wanders rather than oscillating around a fixed point.
-            tempPos.x += Mathf.Cos(Time.time * frequency / 2) * amplitude * 2;
+            // The offset is added each frame, scaled by 60 times the frame time: the same bob as at
+            // 60 fps at any frame rate, and none while time is stopped.
+            tempPos.x += Mathf.Cos(Time.time * frequency / 2) * amplitude * 2 * 60 * Time.deltaTime;
 
             Vector3 tempV3 = new Vector3(transform.localPosition.x, transform.localPosition.y);
 
@@ -100,7 +100,7 @@ public class LerpPos_Rot_Scl : MonoBehaviour {
 
             Vector3 tempPos = Vector3.zero;
 
-            tempPos.y += Mathf.Sin(Time.time * frequency) * amplitude;
+            tempPos.y += Mathf.Sin(Time.time * frequency) * amplitude * 60 * Time.deltaTime;
 
             Vector3 tempV3 = new Vector3(transform.localPosition.x, transform.localPosition.y);
 

@@ -32,9 +32,11 @@ public class LetterWriter : MonoBehaviour
             {
                 source = GetComponent<AudioSource>();
             }
-            // The field is replaced by the Text on this same object, which must exist for typing
-            // to work.
-            dialogueText = GetComponent<Text>();
+            // The Text on this same object is taken only when none is assigned.
+            if (dialogueText == null)
+            {
+                dialogueText = GetComponent<Text>();
+            }
             //If you look at the Unity editor you'll see the Dialog Text variable now has the UI Text component as the value.
             //Then we start a coroutine to write our sentence. Coroutines work differently than normal methods so if you're not familiar with them check out http://docs.unity3d.com/ScriptReference/Coroutine.html
             StartCoroutine(TypeSentence());
@@ -46,9 +48,12 @@ public class LetterWriter : MonoBehaviour
             {
                 source = GetComponent<AudioSource>();
             }
-            // The TMP path also needs a TextMeshProUGUI on this object and an AudioSource when
+            // The assigned TMP text is kept; the TMP path needs an AudioSource on this object when
             // PlaySound is set.
-            dialogueTextTMP = GetComponent<TextMeshProUGUI>();
+            if (dialogueTextTMP == null)
+            {
+                dialogueTextTMP = GetComponent<TextMeshProUGUI>();
+            }
             StartCoroutine(TypeSentenceTMP());
         }
     }

@@ -39,8 +39,8 @@ public class MobileImporter : AudioImporter
     {
         get
         {
-            // The request is released once loading finishes, so after that isError is false and
-            // error is empty.
+            // A request that loaded is released, so after that isError is false and error is
+            // empty; a failed one is kept, so both report the failure.
             if (webRequest == null) return false;
             return webRequest.isNetworkError || webRequest.isHttpError;
         }
@@ -82,8 +82,11 @@ public class MobileImporter : AudioImporter
         yield return operation;
 
         audioClip = UnityEngine.Networking.DownloadHandlerAudioClip.GetContent(webRequest);
-        webRequest.Dispose();
-        webRequest = null;
+        if (!isError)
+        {
+            webRequest.Dispose();
+            webRequest = null;
+        }
 
         OnLoaded();
     }

@@ -18,10 +18,10 @@ public class RandomSpawn : MonoBehaviour
       {
       for(int i = 0; i < Cuenta; i ++)
       {
-        // Picks are uniform and can repeat; Calls must not be empty.
+        // Picks are uniform and can repeat; Calls must not be empty. Unassigned entries are skipped.
         int Val = Random.Range(0, Calls.Length);
 
-        if(Calls[Val].gameObject != null)
+        if(Calls[Val] != null)
         {
             // A picked object is always active right after this, so a second random one is also
             // turned on.
@@ -29,13 +29,14 @@ public class RandomSpawn : MonoBehaviour
             if(Calls[Val].gameObject.activeSelf)
             {
                 int Val2 = Random.Range(0, Calls.Length);
+             if(Calls[Val2] != null)
              Calls[Val2].gameObject.SetActive(true);
             }
         }
             
 
-        // The loop stops at Cuenta, so i never reaches it and this cleanup never runs.
-        if(i >= Cuenta)
+        // The cleanup runs on the last pass of the loop.
+        if(i >= Cuenta - 1)
         { if(_Destroy){Destroy(this.gameObject);}else{this.enabled = false;} }
         
       }
@@ -51,7 +52,7 @@ public class RandomSpawn : MonoBehaviour
         gi.transform.localPosition = this.transform.localPosition;
         }
                  
-        if(i >= Cuenta)
+        if(i >= Cuenta - 1)
         {  if(_Destroy){Destroy(this.gameObject);}else{this.enabled = false;} }
         
       }

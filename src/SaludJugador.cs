@@ -154,7 +154,9 @@ public class SaludJugador : MonoBehaviour
             Gamepla.transform.localPosition = Gamepla.transform.localPosition + Random.insideUnitSphere * 2.4f;
             man.TiempoEnBatalla = 10;
         }
-        if (Actual>MaximaSalud /3)
+        // From a quarter of max health up the gameplay root rests at its origin and the red
+        // borders fade out.
+        if (Actual >= MaximaSalud / 4)
         {
             Gamepla.transform.localPosition = OrPosGameplay;
             man.BordesRojos.alpha = Mathf.Lerp(man.BordesRojos.alpha, 0, 7 * Time.deltaTime);
@@ -163,7 +165,10 @@ public class SaludJugador : MonoBehaviour
         {
             rb.velocity = Vector2.Lerp(new Vector2(rb.velocity.x, rb.velocity.y), new Vector2(0,rb.velocity.y), 5*Time.deltaTime);
             mov.enabled = false;
-            mov.anim.Play(DeadAnim);
+            if (DeadAnim != "")
+            {
+                mov.anim.Play(DeadAnim);
+            }
             man.ResetearElJuegoTecla = true;
             mov.MovX = 0;
         }
@@ -218,6 +223,7 @@ public class SaludJugador : MonoBehaviour
         mov.combo.VER_OBJETO(0);
         TiempoEsperaParaQuitar = 1;
         mov.PosCheck = Vector2.zero;
+        bool vivo = Actual > 0;
         if (!Reproduciendo)
         {
             Actual -= daño;
@@ -226,9 +232,8 @@ public class SaludJugador : MonoBehaviour
             mov.anim.SetBool("Daño", true);
         }
         
-        // Death handling runs on every hit that leaves health at or below zero, not only the
-        // first.
-        if (Actual <= 0)
+        // Death handling runs once, on the hit that takes health to zero or below.
+        if (Actual <= 0 && vivo)
         {
             man.PuedePausar = false;
             man.PausarJuegoEntero = false;

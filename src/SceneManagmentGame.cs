@@ -21,11 +21,14 @@ public class SceneManagmentGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Nothing checks the bounds: Actual must stay below Scenes.Length or the indexing throws.
+    /// Moves on to the next object; on the last one it stays there.
     /// </summary>
     public void CargarSiguienteEscena()
     {
-        Actual += 1;
+        if (Actual < Scenes.Length - 1)
+        {
+            Actual += 1;
+        }
         foreach (GameObject AlnoTor in Scenes)
         {
             AlnoTor.SetActive(false);

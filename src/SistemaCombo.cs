@@ -1158,7 +1158,10 @@ public class SistemaCombo : MonoBehaviour
             {
                 ObjetoItem.transform.localPosition += new Vector3(-1.4f, 0f, 0f);
             }
-            ObjetoItem.transform.localPosition = mov.transform.localPosition;
+            else
+            {
+                ObjetoItem.transform.localPosition = mov.transform.localPosition;
+            }
             ObjetoItem.hitBox.Fuerza = new Vector2(-CargaFuerzaItem.value * 2f, ObjetoItem.hitBox.Fuerza.y);
             rb.AddForce(new Vector2(CargaFuerzaItem.value * -3f, 2f), ForceMode2D.Impulse);
             rb.AddTorque(CargaFuerzaItem.value * 70f);

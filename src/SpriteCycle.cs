@@ -61,13 +61,13 @@ public class SpriteCycle : MonoBehaviour
                 var pos = spriteRenderer.transform.localPosition +
                           Vector3.right * offsetInPixels;
 
-                // A sprite fully past the left edge moves to the right end, and one past the right
-                // end moves back by one width.
+                // A sprite fully past the left edge moves to the right end, and one at or past the
+                // right end moves back by one width.
                 if (pos.x <= -spriteRenderer.sprite.bounds.size.x)
                 {
                     pos.x += this.totalWidth;
                 }
-                else if (pos.x > this.totalWidth)
+                else if (pos.x >= this.totalWidth)
                 {
                     pos.x -= this.totalWidth;
                 }

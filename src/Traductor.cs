@@ -165,28 +165,28 @@ public class Traductor : MonoBehaviour
     public int oP = 0;
     public void Leer_El_Diccionario_y_escribir_lista()
     {
-        for(int i = 0; i < Traductores.Count; i++)
+        for(int i = 0; i < DiccionarioPorEscribir.PalabrasEnlistadas.Count && oP < Traductores.Count; i++)
         {
-            // i is reset to 0 on a match, so the dictionary is rescanned for the next entry oP.
+            // i is reset to -1 on a match, so after i++ the dictionary is rescanned from its first
+            // entry for the next entry oP; the loop ends once every entry oP has been read.
             if(Traductores[oP].Español == DiccionarioPorEscribir.PalabrasEnlistadas[i].Español)
             {
                 Traductores[oP].Ingles = DiccionarioPorEscribir.PalabrasEnlistadas[i].Ingles;
                 Debug.Log("existe");
-                i = 0;
+                i = -1;
                 oP++;
             }
         }
     }
     public void Limpiar_areas_inutiles()
     {
-        for (int i = 0; i < Traductores.Count; i++)
+        for (int i = 0; i < Traductores.Count && oP < DiccionarioPorEscribir.ListaNegra.Count; i++)
         {
             // oP is shared with the dictionary reader and is not reset here.
             if (Traductores[i].Español == DiccionarioPorEscribir.ListaNegra[oP].Español)
             {
                 Debug.Log("<color=red>" + Traductores[i].Español + "</color> at " + i);
                 oP++;
-                i++;
             }
         }
     }

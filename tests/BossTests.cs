@@ -119,6 +119,9 @@ public class BossTests : IDisposable
         Assert.True(ai.Ded && anim.GetBool("Ded"));
         Assert.Equal("9_BOSS_DIE", anim.currentState);
         Assert.False(apagar.activeSelf || atq.enabled);
+        // A hit after death leaves the death sequence alone.
+        Pegar(10);
+        Assert.Single(anim.played, "9_BOSS_DIE");
     }
 
     [Fact]
@@ -220,6 +223,7 @@ public class BossTests : IDisposable
         var t = R("Trampas"); var al = t.AddComponent<AleatorizarAtaqueConjunto>();
         GameObject a = Ayuda.Obj("A", t.transform), b = Ayuda.Obj("B", t.transform);
         al.tramps = new[] { new Trampas { Trampa = a, MaxTiempo = 1 }, new Trampas { Trampa = b, MaxTiempo = 1 } };
+        var suelo = Ayuda.Obj("Suelo"); suelo.AddComponent<TrampaSuelo>().TiempoEsperaParaSaltar = 0.1f; var salta = suelo.AddComponent<Animator>();
         t.SetActive(true);
         Host.Frame();
         int n = al.MaximosIntents + 1, f = 1;
@@ -227,6 +231,9 @@ public class BossTests : IDisposable
         for (; al; f++) { Assert.True(a.activeSelf ^ b.activeSelf); Host.Frame(); }
         Assert.InRange(f, 62 * n - 1, 62 * n + 2);
         Assert.Equal(3.5f, atq.TiempoDeEspera);
+        // Each round re-arms the floor trap once; the end of the rounds arms no other.
+        Host.Frames(10);
+        Assert.Equal(n, salta.played.Count);
     }
 
     [Fact]

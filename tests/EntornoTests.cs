@@ -134,6 +134,11 @@ public class EntornoTests
         Assert.Equal((Vector2.zero, 1f), (m.rb.velocity, w.OxigenBar.alpha));
         Host.Frames(6);
         Assert.True(w.O2Bar.fillAmount < 1 && w.O2Bar.fillAmount > 0.7f);
+        // Something else leaving the water doesn't launch the player out.
+        var caja = O("Caja", 5); Box(caja, 1); caja.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        On(caja); Host.Frames(3);
+        caja.transform.position = new Vector3(20, 0); Host.Frames(3);
+        Assert.Equal((Vector2.zero, 1f), (m.rb.velocity, w.OxigenBar.alpha));
         Input.Press(KeyCode.UpArrow); Host.Frame(); Input.Release(KeyCode.UpArrow);
         Assert.Equal(new Vector2(0, 8), m.rb.velocity);
         m.rb.velocity = Vector2.zero;
@@ -367,6 +372,12 @@ public class EntornoTests
         l.Rescalar_a_0(); l.Scale = false;
         Host.Frame();
         Assert.Equal(Vector3.zero, g.transform.localScale);
+        // Bobbing stops, with no drift, while time is stopped.
+        var b = O("Bob"); var s = b.AddComponent<LerpPos_Rot_Scl>();
+        (s.TranslatePosition, s.Sin, s.frequency, s.amplitude) = (false, true, 2, 0.1f);
+        On(b); Time.timeScale = 1; Host.Frames(10); Time.timeScale = 0;
+        var y = b.transform.localPosition.y; Host.Frames(60);
+        Assert.Equal(y, b.transform.localPosition.y);
     }
 
     [Fact]
@@ -388,8 +399,9 @@ public class EntornoTests
         foreach (bool tmp in new[] { false, true })
         {
             Ayuda.Nuevo();
-            var g = O("Dialogo"); var w = g.AddComponent<LetterWriter>();
-            if (tmp) w.dialogueTextTMP = g.AddComponent<TextMeshProUGUI>(); else w.dialogueText = g.AddComponent<Text>();
+            // The text is another object's, dragged onto the field as the comments say.
+            var g = O("Dialogo"); var w = g.AddComponent<LetterWriter>(); var t = O("Texto"); On(t);
+            if (tmp) w.dialogueTextTMP = t.AddComponent<TextMeshProUGUI>(); else w.dialogueText = t.AddComponent<Text>();
             (w.sentence, w.dialogSpeed, w.PlaySound, w.Sound) = ("Hola", 0.1f, true, AudioClip.Create("bip", 10, 1, 1000, false));
             var src = g.AddComponent<AudioSource>();
             On(g);

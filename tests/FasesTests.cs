@@ -41,13 +41,19 @@ public class FasesTests
         Host.Frames(130);
         Assert.False(f.MensajeContinuar.activeSelf);
         var e = Object.FindObjectsOfType<EnemyAI>();
+        // Two adjacent entries with the killed enemy's ID both go.
+        f.EnemigosDerrotar.Insert(f.EnemigosDerrotar.FindIndex(x => x.ai == e[0]) + 1, new Enemigo { ai = e[0], ID = e[0].ID });
+        f.TotalCount++;
         e[0].DarDaño(100, 1, "Hit1");
         Host.Frame();
         Assert.True(f.PUEDE_PASAR);
         Assert.Equal(1, f.TotalCount);
         Assert.True(m.PlayBatalla);
-        e[1].DarDaño(100, 1, "Hit1");
+        // A gore kill counts once, even when hit again in the same frame.
+        e[1].GORE_KILL(); e[1].GORISTICKILL = new[] { new GameObject("Gore") };
+        e[1].DarDaño(100, 1, "Hit1"); e[1].DarDaño(100, 1, "Hit1");
         Host.Frame();
+        Assert.Equal((2, -1), (m.EnemigosDerrotados, f.MaximosDerrotar));
         Assert.Equal(0, f.TotalCount);
         Assert.Empty(f.EnemigosDerrotar);
         Assert.False(m.PlayBatalla);
@@ -120,7 +126,11 @@ public class FasesTests
         m.PlayerHP.transform.position = new Vector3(30, 0, 0);
         Host.Frames(3);
         PulsarX();
-        Host.Frames(60 * 4 + 5);
+        // While the next scene loads, the panel stays covered and the player frozen.
+        Host.Frames(60 * 3 + 30);
+        Assert.True(m.CubrirFase);
+        Assert.False(m.PlayerHP.mov.enabled);
+        Host.Frames(35);
         Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(0, SaveSystem.CargarOpciones().UltimaFase);
         Assert.Equal(3, SaveSystem.CargarOpciones().UltimaEscena);

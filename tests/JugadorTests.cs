@@ -146,8 +146,10 @@ public class JugadorTests
         Assert.False(e.Moverse);
         Host.Frames(20);
         Assert.Equal(90, S.Actual);
-        // Still within 3 units when its clip ends, it attacks again.
+        // When its clip ends it does not attack at once: the delay starts again, then it attacks again.
         Host.Frames(20);
+        Assert.Equal(1, e.anim.played.Count(n => n == "Golpe1"));
+        Host.Frames(80);
         Assert.Equal(2, e.anim.played.Count(n => n == "Golpe1"));
 
         E(2).Moverse = false; E(2).transform.position = new Vector3(12, 0, 0); E(2).rb.velocity = Vector2.zero;
@@ -158,6 +160,17 @@ public class JugadorTests
         Host.Frames(60);
         Assert.Contains("Salto", E(2).anim.played);
         Assert.True(E(2).rb.velocity.x < 0);
+        // With PararEnTrigger two enemies in the zone stop; one that walks out moves again.
+        var alto = Pon<JumpAI>(-30); alto.transform.localScale = new Vector3(6, 6, 1); alto.gameObject.layer = 2;
+        (alto.PararEnTrigger, alto.JugadorEnArea, alto.EnemigMask) = (true, 0, new LayerMask { value = 1 });
+        E(1).transform.position = new Vector3(-31, 0, 0); E(2).transform.position = new Vector3(-29, 0, 0);
+        E(1).Moverse = E(2).Moverse = true;
+        Host.Frames(10);
+        Assert.False(E(1).Moverse || E(2).Moverse);
+        E(2).transform.position = new Vector3(-40, 0, 0); Host.Frames(2);
+        Assert.True(E(2).Moverse);
+        Assert.False(E(1).Moverse);
+        E(1).Moverse = true;
 
         // With the player dead, enemies come near the body and stop.
         S.MuertePersonalizada = true; S.Actual = 0;
@@ -199,6 +212,10 @@ public class JugadorTests
         S.MuertePersonalizada = true; S.DeadAnim = "Muerte2";
         S.DarDaño(120, 0.5f, "Hit1"); Host.Frames(2);
         Assert.Equal("Muerte2", A.currentState);
+        // A hit on the body runs the death only once: it is not thrown again.
+        Host.Frames(60);
+        S.DarDaño(10, 0.5f, "Hit1");
+        Assert.InRange(S.rb.velocity.x, -1, 1);
         Assert.True(M.KeyParaReset.activeSelf);
         Input.Press(Z); Host.Frames(30); Input.Release(Z);
         Assert.True(M.Reseteando.activeSelf);
@@ -211,6 +228,11 @@ public class JugadorTests
         Host.Frames(360);
         Assert.Equal(100, S.Actual);
         Assert.Equal(1, M.ReiniciosTotales);
+        // Held to the end while alive, Z restarts too.
+        M.ResetearElJuegoTecla = true;
+        Input.Press(Z); Host.Frames(70); Input.Release(Z);
+        Host.Frames(360);
+        Assert.Equal(2, M.ReiniciosTotales);
     }
 
     [Fact]
@@ -224,6 +246,15 @@ public class JugadorTests
         Assert.False(hp);
         Assert.Equal(1, N("Curacion(Clone)"));
         J.transform.position = Vector3.zero; Host.Frames(2);
+        // Healed from under a quarter to under a third, the screen stops shaking and the red borders fade.
+        var juego = GameObject.Find("Gamepla").transform; var origen = juego.localPosition;
+        S.Actual = 20; Host.Frames(30);
+        Assert.NotEqual(origen, juego.localPosition);
+        var poco = Pon<HPJugador>(0); poco.Valor = 10; poco.Efecto = new GameObject("Efecto"); Host.Frames(60);
+        Assert.Equal(30, S.Actual);
+        Assert.Equal(origen, juego.localPosition);
+        Assert.True(M.BordesRojos.alpha < 0.05f);
+        S.Actual = 100;
         // Full or dead, the pickup stays.
         var lleno = Pon<HPJugador>(0); Host.Frames(2);
         Assert.True(lleno);
@@ -323,6 +354,12 @@ public class JugadorTests
         Assert.True(J.gameObject.activeSelf);
         Assert.False(p.gameObject.activeSelf);
         Assert.Equal(e.transform.position.x, J.transform.position.x, 1);
+        // Made active by anything else during the grab, the player gets the camera back.
+        Host.Frames(60);
+        Agarrar(e);
+        J.gameObject.SetActive(true); Host.Frame();
+        Assert.False(p.gameObject.activeSelf);
+        Assert.Same(J.gameObject, S.Camara.player);
 
         // Left to drain, the next grab clip event ends it.
         Host.Frames(60);

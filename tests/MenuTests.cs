@@ -136,6 +136,8 @@ public class MenuTests
         Assert.Equal(new[] { false, true, false }, s.Scenes.Select(g => g.activeSelf));
         s.ActivarEscenaEspecifica(0);
         Assert.Equal(new[] { true, false, false }, s.Scenes.Select(g => g.activeSelf));
+        s.ActivarEscenaEspecifica(2); s.CargarSiguienteEscena();
+        Assert.Equal(new[] { false, false, true }, s.Scenes.Select(g => g.activeSelf));
 
         var d = Ayuda.Obj("Mensaje").AddComponent<DarMensaje>();
         d.Escena = 4;
@@ -163,5 +165,18 @@ public class MenuTests
         Assert.False(GameObject.Find("Idioma"));
         Assert.True(GameObject.Find("Introduccion"));
         Assert.Equal("Choose your language", Object.FindObjectOfType<Traductor>().Traductores[0].Texto.text);
+
+        // Read from a dictionary, each text takes the English of its match wherever it stands; one not found stays empty.
+        TextosTraduccion T(string es, string en = "") => new TextosTraduccion { Español = es, Ingles = en };
+        var dic = ScriptableObject.CreateInstance<Diccionario>();
+        dic.PalabrasEnlistadas = new System.Collections.Generic.List<TextosTraduccion> { T("dos", "two"), T("uno", "one") };
+        foreach (int n in new[] { 2, 3 })
+        {
+            var lector = Ayuda.Obj("Lector").AddComponent<Traductor>();
+            lector.Traductores = new[] { "uno", "dos", "tres" }.Take(n).Select(es => T(es)).ToList();
+            lector.DiccionarioPorEscribir = dic;
+            lector.Leer_El_Diccionario_y_escribir_lista();
+            Assert.Equal(new[] { "one", "two", "" }.Take(n), lector.Traductores.Select(t => t.Ingles));
+        }
     }
 }

@@ -29,6 +29,7 @@ public class SesionTests
         m.YaEscogiIdioma = true;
         m.EscenaActual = 3;
         m.Actual = 2;
+        m.PuntajeActual = 40;
         m.Guardar_Fases();
         m = Menu(false);
         m.ObjetosHardcore = new[] { Ayuda.Obj("SoloHardcore") };
@@ -61,6 +62,10 @@ public class SesionTests
         E("130");
         Assert.True(Object.FindObjectOfType<MenuSistema>().Continuar.interactable);
         Assert.Equal((2, 3), (SaveSystem.CargarOpciones().UltimaFase, SaveSystem.CargarOpciones().UltimaEscena));
+        // Saved from scene 12 or later, the loaded score is kept.
+        m.EscenaActual = 12;
+        m.Guardar_Opciones();
+        Assert.Equal(40, SaveSystem.CargarOpciones().Puntaje);
     }
 
     [Fact]
@@ -225,6 +230,7 @@ public class SesionTests
         Assert.Equal(Color.red, e.GradientImg.color);
         Assert.Equal("Pacifista", Final_(Final(0, 20)));
         Assert.Equal("Neutral", Final_(Final(5, 19)));
+        Assert.Equal("Neutral", Final_(Final(5, 20)));
 
         e = Final(30, 20, true);
         Assert.Equal(new[] { "7", "01:30.00", "001234", "55" }, System.Array.ConvertAll(e.DatasWave, t => t.text));
