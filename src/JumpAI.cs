@@ -61,8 +61,8 @@ public class JumpAI : MonoBehaviour
     {
         if (col.tag.Equals("Enemy"))
         {
-            // Movement is restored only when fewer than two other enemies are still overlapping; the
-            // one leaving is not counted.
+            // Movement is restored only when fewer than two other enemies are still
+            // overlapping; the one leaving is not counted.
             if (System.Array.FindAll(Enemis, e => e != col).Length < 2)
             {
                 EnemyAI enemigo = col.GetComponent<EnemyAI>();

@@ -18,7 +18,8 @@ public class RandomSpawn : MonoBehaviour
       {
       for(int i = 0; i < Cuenta; i ++)
       {
-        // Picks are uniform and can repeat; Calls must not be empty. Unassigned entries are skipped.
+        // Picks are uniform and can repeat; Calls must not be empty. Unassigned entries are
+        // skipped.
         int Val = Random.Range(0, Calls.Length);
 
         if(Calls[Val] != null)
